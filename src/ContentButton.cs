@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.UI;
+using EduUtils.Interface.VirtualRevista;
+
+using TMPro;
+using EduUtils.Events;
+
+/// <summary>
+/// Holds only chapterPageIndex; the class defines no behaviour of its own.
+/// </summary>
+public class ContentButton : MonoBehaviour
+{
+    public int chapterPageIndex;
+}
