@@ -1,13 +1,13 @@
 using UnityEngine;
-using SelbeRio.Visual;
-using SelbeRio.Events;
-using SelbeRio.Sound;
+using EduUtils.Visual;
+using EduUtils.Events;
+using EduUtils.Sound;
 
 /// <summary>
 /// Endless rail runner: the cart moves right at a fixed speed, jumps only while a wheel touches a
 /// rail, and the run ends on a fall or on reaching the finish x.
 /// </summary>
-public class AiurelCart : SelbeRio.Interface.MainGameScript
+public class AiurelCart : EduUtils.Interface.MainGameScript
 {
     public GameObject cart;
     public float jumpForce;

@@ -3,7 +3,6 @@ using EduUtils.Events;
 using EduUtils.GameUtil;
 using EduUtils.Sound;
 using EduUtils.Visual;
-using TMPro;
 using UnityEngine;
 
 /// <summary>

@@ -36,9 +36,9 @@ public class CastleLevel : MonoBehaviour {
         //generate needed elements
         int i;  
         // neededElements and neededElementCount are parallel lists that share an index, with types
-        // in first-seen order. NULL elements are not counted but still get a click listener.
+        // in first-seen order. EMPTY elements are not counted but still get a click listener.
         foreach (CastleElement ce in elements) {
-            if (ce.type != CastleElement.ElementType.NULL) {
+            if (ce.type != CastleElement.ElementType.EMPTY) {
                 //if CastleElement type exists in array need increment
                 if (neededElements.IndexOf(ce.type) == -1) {
                     neededElements.Add(ce.type);
@@ -130,11 +130,11 @@ public class CastleLevel : MonoBehaviour {
     }
 
     /// <summary>
-    /// The level counts as done only when every non-NULL element is filled. NULL cells are ignored.
+    /// The level counts as done only when every non-EMPTY element is filled. EMPTY cells are ignored.
     /// </summary>
     private bool checkGrid() {
         foreach (CastleElement ce in elements) {
-            if (ce.filled == false && ce.type != CastleElement.ElementType.NULL) {
+            if (ce.filled == false && ce.type != CastleElement.ElementType.EMPTY) {
                 Debug.Log("false(" + ce.name + ".filled=" + ce.filled +")");
                 return false;
             }

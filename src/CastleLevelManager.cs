@@ -3,7 +3,6 @@ using UnityEngine.Events;
 
 using EduUtils.Events;
 using EduUtils.Visual;
-using EduUtils.TheDrawing;
 using EduUtils.Sound;
 using EduUtils.GameUtil;
 using EduUtils.Interface;

@@ -1,8 +1,6 @@
 using UnityEngine;
-using UnityEngine.UI;
 using EduUtils.Interface.VirtualRevista;
 
-using TMPro;
 using EduUtils.Events;
 
 /// <summary>

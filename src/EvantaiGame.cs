@@ -10,10 +10,6 @@ using Random = UnityEngine.Random;
 using EduUtils.Visual;
 using System.Linq;
 
-using EduUtils.TESTER;
-using EduUtils.Common.Logging;
-using EduUtils.Interface.DRM;
-using EduUtils.Interface.DRM.CommonHandler;
 using EduUtils.Sound;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using DG.Tweening;
 using EduUtils.GameUtil;
 using EduUtils.Events;

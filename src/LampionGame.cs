@@ -5,10 +5,6 @@ using EduUtils.Interface;
 using EduUtils.Events;
 
 using System;
-using EduUtils.TESTER;
-using EduUtils.Common.Logging;
-using EduUtils.Interface.DRM;
-using EduUtils.Interface.DRM.CommonHandler;
 using EduUtils.Sound;
 
 /// <summary>

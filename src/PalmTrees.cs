@@ -5,7 +5,6 @@ using EduUtils.Visual;
 using EduUtils.Common;
 using System;
 using DG.Tweening;
-using TMPro;
 using EduUtils.GameUtil;
 using EduUtils.Events;
 using EduUtils.Sound;

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using SelbeRio.GameUtil;
-using SelbeRio.Common;
-using SelbeRio.Visual;
-using SelbeRio.Events;
-using SelbeRio.Sound;
-using SelbeRio.Interface;
+using EduUtils.GameUtil;
+using EduUtils.Common;
+using EduUtils.Visual;
+using EduUtils.Events;
+using EduUtils.Sound;
+using EduUtils.Interface;
 
 /// <summary>
 /// Runs five rounds of card matching; on EASY the player matches the card picture, on MEDIUM both

@@ -3,7 +3,6 @@ using EduUtils.Interface;
 using EduUtils.Visual;
 using EduUtils.Common;
 using DG.Tweening;
-using TMPro;
 using EduUtils.GameUtil;
 using EduUtils.Events;
 using EduUtils.Sound;

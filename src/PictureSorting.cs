@@ -4,7 +4,6 @@ using EduUtils.GameUtil;
 using EduUtils.Visual;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.UI;
 using EduUtils.Sound;
 using EduUtils.Common;
 using System.Collections.Generic;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using EduUtils.Sound;
 using EduUtils.Interface;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using EduUtils.GameUtil;
 using DG.Tweening;
 using EduUtils.Events;

@@ -4,7 +4,6 @@ using EduUtils.Visual;
 using EduUtils.Common;
 using System;
 using DG.Tweening;
-using TMPro;
 using EduUtils.GameUtil;
 using EduUtils.Events;
 

@@ -1,0 +1,125 @@
+// Stand-in for DOTween (DG.Tweening): the Tween base class, Tweener and the TweenCallback delegate.
+// A tween is advanced by DOTween.ManualUpdate once per engine frame.
+using System;
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public delegate void TweenCallback();
+
+    /// <summary>A running animation of one value of one target.</summary>
+    public abstract class Tween
+    {
+        // Slack for float frame times summing to just under a duration or delay.
+        private const double Epsilon = 1e-5;
+
+        internal readonly Component target;
+        internal readonly float duration;
+        internal float delay;
+        internal int loops = 1;            // -1 = endless
+        internal Ease ease = Ease.OutQuad;
+        internal TweenCallback onComplete;
+        internal TweenCallback onKill;
+
+        internal double elapsed;           // time since the first update, delay included
+        internal bool started;             // start value captured
+        internal bool completed;
+        internal bool killed;
+
+        internal Tween(Component target, float duration)
+        {
+            this.target = target;
+            this.duration = duration;
+        }
+
+        /// <summary>Reads the start value from the target.</summary>
+        internal abstract void Startup();
+
+        /// <summary>Writes the value for the eased progress (0 = start, 1 = final value).</summary>
+        internal abstract void Apply(float progress);
+
+        internal void Advance(float deltaTime)
+        {
+            if (killed)
+                return;
+            if (target == null) {          // destroyed target: kill, no OnComplete
+                Kill();
+                return;
+            }
+            elapsed += deltaTime;
+            if (elapsed + Epsilon < delay)
+                return;
+            if (!started) {
+                started = true;
+                Startup();
+            }
+            double time = Math.Max(0.0, elapsed - delay);
+            if (duration <= 0f || (loops > 0 && time + Epsilon >= (double)duration * loops)) {
+                Finish();
+                return;
+            }
+            double inLoop = time % duration;   // Restart: every loop begins again at the start value
+            Apply(Evaluate(ease, (float)(inLoop / duration)));
+        }
+
+        /// <summary>Jumps to the final value, calls OnComplete, then kills the tween.</summary>
+        internal void Finish()
+        {
+            if (killed || completed)
+                return;
+            completed = true;
+            if (target == null) {
+                Kill();
+                return;
+            }
+            if (!started) {
+                started = true;
+                Startup();
+            }
+            Apply(1f);
+            try {
+                onComplete?.Invoke();
+            } finally {
+                Kill();
+            }
+        }
+
+        /// <summary>Stops the tween for good and calls OnKill.</summary>
+        internal void Kill()
+        {
+            if (killed)
+                return;
+            killed = true;
+            DOTween.Remove(this);
+            onKill?.Invoke();
+        }
+
+        internal static float Evaluate(Ease ease, float t)
+        {
+            switch (ease) {
+                case Ease.Linear: return t;
+                case Ease.InQuad: return t * t;
+                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
+                default: return t * (2f - t);  // OutQuad, also for Unset
+            }
+        }
+    }
+
+    /// <summary>A tween whose start and value writing are given as delegates by the shortcut that made it.</summary>
+    public class Tweener : Tween
+    {
+        private readonly Action startup;
+        private readonly Action<float> apply;
+
+        internal Tweener(Component target, float duration, Action startup, Action<float> apply)
+            : base(target, duration)
+        {
+            this.startup = startup;
+            this.apply = apply;
+        }
+
+        internal override void Startup() => startup();
+
+        internal override void Apply(float progress) => apply(progress);
+    }
+}
