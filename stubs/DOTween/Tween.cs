@@ -77,11 +77,8 @@ namespace DG.Tweening
                 Startup();
             }
             Apply(1f);
-            try {
-                onComplete?.Invoke();
-            } finally {
-                Kill();
-            }
+            Call(onComplete);
+            Kill();
         }
 
         /// <summary>Stops the tween for good and calls OnKill.</summary>
@@ -91,7 +88,20 @@ namespace DG.Tweening
                 return;
             killed = true;
             DOTween.Remove(this);
-            onKill?.Invoke();
+            Call(onKill);
+        }
+
+        // A throwing callback is logged and recorded like a throwing script message; the frame goes on.
+        private static void Call(TweenCallback callback)
+        {
+            if (callback == null)
+                return;
+            try {
+                callback();
+            } catch (Exception e) {
+                EngineHost.Exceptions.Add(e);
+                Debug.LogError(e);
+            }
         }
 
         internal static float Evaluate(Ease ease, float t)

@@ -16,7 +16,7 @@ namespace EduUtils.Events
         /// <summary>
         /// Raises MouseEvent for this object; a disabled component raises nothing.
         /// </summary>
-        public void RaiseMouseEvent(MouseEventType type)
+        internal void RaiseMouseEvent(MouseEventType type)
         {
             if (!enabled)
             {

@@ -7,8 +7,8 @@ namespace EduUtils.Sound
     {
         private readonly SoundManager manager;
 
-        public AudioClip Clip { get; private set; }
-        public SoundLayer Layer { get; private set; }
+        internal AudioClip Clip { get; private set; }
+        internal SoundLayer Layer { get; private set; }
 
         internal SoundClip(SoundManager manager, AudioClip clip, SoundLayer layer)
         {

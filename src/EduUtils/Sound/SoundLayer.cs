@@ -6,12 +6,9 @@ namespace EduUtils.Sound
         private readonly SoundManager manager;
         private float volume = 1f;
 
-        public string Name { get; private set; }
-
-        internal SoundLayer(SoundManager manager, string name)
+        internal SoundLayer(SoundManager manager)
         {
             this.manager = manager;
-            Name = name;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace EduUtils.Sound
             SoundLayer layer;
             if (!layers.TryGetValue(name, out layer))
             {
-                layer = new SoundLayer(this, name);
+                layer = new SoundLayer(this);
                 layers.Add(name, layer);
             }
             return layer;
