@@ -15,7 +15,7 @@ public class CastleTest : GameTest
         script.SetActive(false);
         manager = script.AddComponent<CastleLevelManager>();
         ObjectSequence big = Sequence("bigShape", 8, default, Prefabs);
-        manager.levels = new[] { Level(big, "177", "044"), Level(big, "166", "888") };
+        manager.levels = new[] { Level(big, "771", "440"), Level(big, "166", "888") };
         fx.AddComponent<ParticleSystem>();
         manager.goodEffect = fx.AddComponent<ParticleSystemCleaner>();
         manager.bg = manager.popFX = manager.goodFX = manager.badFX = manager.restartFX = Clip();
@@ -79,7 +79,7 @@ public class CastleTest : GameTest
     [Fact]
     public void FittingShapesFillEachGridAndAfterTheLastLevelTheGameIsWon()
     {
-        Assert.Equal(new uint[] { 1, 1, 1 }, new[] { Count(E.RECT), Count(E.RECT_DOUBLE), Count(E.FLAT_TRIANGLE) });
+        Assert.Equal(new uint[] { 1, 1, 1 }, new[] { Count(E.RECT_DOUBLE), Count(E.RECT), Count(E.FLAT_TRIANGLE) });
         Assert.False(Selector.forme[3].gameObject.activeSelf);
         Assert.Equal(3, FillGrid());
         EngineHost.Run(1.1f);
@@ -92,17 +92,17 @@ public class CastleTest : GameTest
     [Fact]
     public void AWrongFitCostsALifeAndTheLastLosesButAnEmptySlotOrAReleaseOffTheGridCostsNothing()
     {
-        Drag(E.RECT, Cell(4));
-        Assert.False(Cell(4).filled);
+        Drag(E.RECT, Cell(3));
+        Assert.False(Cell(3).filled);
         Assert.False(manager.lifeHUD.transform.GetChild(1).gameObject.activeSelf);
-        Drag(E.RECT, Cell(0));
+        Drag(E.RECT, Cell(2));
         Assert.Equal(0u, Count(E.RECT));
-        Drag(E.RECT, Cell(4));
+        Drag(E.RECT, Cell(3));
         Drag(E.FLAT_TRIANGLE, null);
-        Drag(E.FLAT_TRIANGLE, Cell(5));
-        Assert.True(Cell(4).filled && Cell(5).filled);
+        Drag(E.FLAT_TRIANGLE, Cell(4));
+        Assert.True(Cell(3).filled && Cell(4).filled);
         Assert.Null(Result);
-        Drag(E.RECT_DOUBLE, Cell(0));
+        Drag(E.RECT_DOUBLE, Cell(2));
         Assert.Equal(0, Result);
     }
 
@@ -110,12 +110,12 @@ public class CastleTest : GameTest
     public void ARectFillsOneCellOfADoubleAndRestartRebuildsTheLevelUntilItIsDone()
     {
         CastleLevel first = Level();
-        Drag(E.RECT, Cell(1));
-        Assert.True(Cell(1).filled && !Cell(2).filled);
+        Drag(E.RECT, Cell(0));
+        Assert.True(Cell(0).filled && !Cell(1).filled);
         Assert.Equal(0u, Count(E.RECT));
         Click(manager.restartButton);
         Assert.NotSame(first, Level());
-        Assert.False(Cell(1).filled);
+        Assert.False(Cell(0).filled);
         Assert.Equal(1u, Count(E.RECT));
         FillGrid();
         CastleLevel done = Level();
