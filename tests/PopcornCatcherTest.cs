@@ -35,11 +35,10 @@ public class PopcornCatcherTest : GameTest
         float target = me.x;
         var pieces = Object.FindObjectsOfType<BoxCollider2D>().Where(c => c.name.EndsWith("(Clone)") && c.transform.position.y > me.y - 0.5f)
             .OrderBy(c => c.transform.position.y).ToList();
-        var bad = pieces.FirstOrDefault(c => c.name.StartsWith("Popcorn") != wantGood && c.transform.position.y < me.y + 2.5f && Mathf.Abs(c.transform.position.x - me.x) < 1.2f);
-        var good = pieces.FirstOrDefault(c => c.name.StartsWith("Popcorn") == wantGood && Mathf.Abs(c.transform.position.x - me.x) / 3.5f < (c.transform.position.y - me.y) / 3.1f);
-        if (bad != null)
-            target = me.x + (bad.transform.position.x < me.x ? 2 : -2);
-        else if (good != null) target = good.transform.position.x;
+        var avoid = pieces.FirstOrDefault(c => c.name.StartsWith("Popcorn") != wantGood && c.transform.position.y < me.y + 2.5f && Mathf.Abs(c.transform.position.x - me.x) < 1.2f);
+        var seek = pieces.FirstOrDefault(c => c.name.StartsWith("Popcorn") == wantGood && Mathf.Abs(c.transform.position.x - me.x) / 3.5f < (c.transform.position.y - me.y) / 3.1f);
+        if (avoid != null) target = me.x + (avoid.transform.position.x < me.x ? 2 : -2);
+        else if (seek != null) target = seek.transform.position.x;
         Hold(KeyCode.LeftArrow, target < me.x - 0.05f);
         Hold(KeyCode.RightArrow, target > me.x + 0.05f);
         return Result != null;
