@@ -1,0 +1,120 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DesertRunnerTest : GameTest
+{
+    readonly DesertRunner game;
+    readonly AiurelAnimator anim;
+    readonly Transform runner;
+    readonly RandomEffectDesert fx;
+
+    public DesertRunnerTest()
+    {
+        runner = Obj("aiurel", new Vector3(-5, -4.49f, 0)).transform;
+        runner.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+        game = Obj("SCRIPT").AddComponent<DesertRunner>();
+        game.animator = runner.gameObject.AddComponent<Animator>();
+        anim = runner.gameObject.AddComponent<AiurelAnimator>();
+        anim.mainRef = game;
+        anim.aiurel = game.animator;
+        game.upCol = Box("upCol", runner.gameObject, 1.2f, 2.4f, false);
+        game.downCol = Box("downCol", runner.gameObject, 0.5f, 1, false);
+        GameObject camila = Sequence("Camila", 4, default, Prefabs).gameObject;
+        camila.AddComponent<BoxCollider2D>().size = new Vector2(1, 0.8f);
+        camila.GetComponent<BoxCollider2D>().isTrigger = true;
+        game.obstacles = new[] { Box("soparla", Prefabs, -1.5f, 3.4f, true), Box("Groapa", Prefabs, 0, 0.6f, true), camila, Box("vartej", Prefabs, 0, 2, true) };
+        game.arrows = new[] { Obj("up_arrow"), Obj("down_arrow") };
+        game.ostrich = Obj("ostrich", new Vector3(3, -4.49f, 0));
+        game.ostrich.AddComponent<Animator>();
+        game.longMovingBg = Obj("longBg", new Vector3(-7.38f, 0, 0));
+        game.shortMovingBg = Obj("shortBg");
+        game.hitEffect = Obj("hit", default, Prefabs);
+        game.lifeHUD = Lifes(3);
+        game.bar = Obj("bar", new Vector3(8, -4, 0)).transform;
+        fx = Obj("effects").AddComponent<RandomEffectDesert>();
+        fx.effect = Obj("dust", default, fx.gameObject).AddComponent<ParticleSystem>();
+        fx.effect.gameObject.SetActive(false);
+        EngineHost.Frame();
+    }
+
+    static GameObject Box(string name, GameObject parent, float offsetY, float height, bool trigger)
+    {
+        GameObject go = Obj(name, parent.transform.position, parent);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(1, height);
+        box.offset = new Vector2(0, offsetY);
+        box.isTrigger = trigger;
+        return go;
+    }
+
+    /// <summary>Presses the key; the host gives the move's animation events (hold, then backToRun).</summary>
+    void Move(KeyCode key)
+    {
+        EngineHost.KeyDown(key);
+        EngineHost.Frame();
+        EngineHost.KeyUp(key);
+        EngineHost.Run(0.2f);
+        if (key == KeyCode.UpArrow) anim.delayJumpAnim(); else anim.delaySlideAnim();
+        EngineHost.Run(1.3f);
+        anim.backToRun();
+    }
+
+    [Fact]
+    public void JumpingLowAndSlidingUnderHighObstaclesReachesTheOstrichAndWins()
+    {
+        int dodged = 0;
+        while (Result == null && Time.time < 56)
+        {
+            Collider2D next = Object.FindObjectsOfType<BoxCollider2D>().FirstOrDefault(c => c.isTrigger && c.bounds.min.x > -4.5f && c.bounds.min.x < -3.3f);
+            if (next == null) { EngineHost.Frame(); continue; }
+            Move(next.bounds.min.y > -3.49f ? KeyCode.DownArrow : KeyCode.UpArrow);
+            dodged++;
+        }
+        Assert.Equal(1, Result);
+        Assert.Equal(10, dodged);
+        Assert.Equal(3, game.lifeHUD.GetComponentsInChildren<Transform>().Length - 1);
+        Assert.Equal(3f, runner.position.x, 2);
+        Assert.Equal(0f, game.bar.localPosition.y, 1);
+    }
+
+    [Fact]
+    public void AMoveWaitsForBackToRunAndEachObstacleTouchedCostsALifeTheLastLoses()
+    {
+        Move(KeyCode.UpArrow);
+        EngineHost.KeyDown(KeyCode.DownArrow);
+        EngineHost.Frame();
+        EngineHost.KeyUp(KeyCode.DownArrow);
+        Assert.True(game.downCol.activeSelf);
+        EngineHost.KeyDown(KeyCode.UpArrow);
+        EngineHost.Run(0.5f);
+        Assert.Equal(-4.49f, runner.position.y, 3);
+        anim.backToRun();
+        EngineHost.Run(0.3f);
+        EngineHost.KeyUp(KeyCode.UpArrow);
+        Assert.Equal(-3.19f, runner.position.y, 3);
+        anim.delayJumpAnim();
+        EngineHost.Run(1.3f);
+        anim.backToRun();
+        Assert.True(EngineHost.RunUntil(() => !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 10));
+        EngineHost.Run(1.4f);
+        Assert.Equal(6.68f, game.ostrich.transform.position.x, 2);
+        EngineHost.Run(3);
+        Assert.Equal(3f, game.ostrich.transform.position.x, 2);
+        Assert.True(RunToEnd(20));
+        Assert.Equal(0, Result);
+    }
+
+    [Fact]
+    public void TheRandomEffectShowsAfterItsIntervalAndOnlyOneAtATime()
+    {
+        Assert.True(EngineHost.RunUntil(() => fx.showingEffect, 11));
+        Assert.InRange(Time.time, 5f, 10.05f);
+        Assert.True(fx.effect.gameObject.activeSelf && fx.effect.isPlaying);
+        float start = Time.time;
+        Assert.True(EngineHost.RunUntil(() => !fx.showingEffect, 7));
+        Assert.Equal(6f, Time.time - start, 1);
+        EngineHost.Frame();
+        Assert.True(fx.showingEffect);
+    }
+}
