@@ -1,0 +1,87 @@
+using System;
+using System.Linq;
+using EduUtils.Visual;
+using UnityEngine;
+using Xunit;
+
+public class FeatherFallTest : GameTest
+{
+    readonly FeatherFall game;
+    readonly Transform catcher;
+    GameObject[][] rows;
+    KeyCode held;
+
+    public FeatherFallTest()
+    {
+        game = Obj("SCRIPT").AddComponent<FeatherFall>();
+        game.aiurel = Obj("aiurel", new Vector3(0, -4, 0));
+        catcher = game.aiurel.transform;
+        game.aiurel.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1);
+        var hitBox = game.aiurel.AddComponent<AiurelHitBoxAndAnimControler>();
+        hitBox.mainReference = game;
+        hitBox.animator = game.animator = game.aiurel.AddComponent<Animator>();
+        game.arrows = new[] { Obj("left_arrow"), Obj("right_arrow") };
+        game.featherPrefab = Sequence("feather", 6, default, Prefabs).gameObject;
+        var box = game.featherPrefab.AddComponent<BoxCollider2D>();
+        box.size = new Vector2(0.5f, 0.5f);
+        box.isTrigger = true;
+        game.effectPrefab = Obj("effect", default, Prefabs);
+        game.lifeHUD = Lifes(3);
+        for (int i = 0; i < 3; i++)
+        {
+            game.numbers[i] = Sequence("number" + i, 9).gameObject;
+            game.mainSmallFeathers[i] = Sequence("asked" + i, 6).gameObject;
+        }
+        rows = new GameObject[3][];
+        for (int i = 0; i < 3; i++) rows[i] = Enumerable.Range(0, 9).Select(j => Sequence("small" + i + j, 6).gameObject).ToArray();
+        game.smallFeathers0 = rows[0];
+        game.smallFeathers1 = rows[1];
+        game.smallFeathers2 = rows[2];
+        EngineHost.Frame();
+    }
+
+    static uint Frame(GameObject seq) { return seq.GetComponent<ObjectSequence>().CurrentChildIndex; }
+    int Caught(int i) { return rows[i].Count(s => s.activeSelf); }
+    int Asked(int i) { return (int)Frame(game.numbers[i]) + 1; }
+    bool Good(GameObject f) { return Enumerable.Range(0, 3).Any(i => Frame(game.mainSmallFeathers[i]) == Frame(f) && Caught(i) < Asked(i)); }
+
+    void Hold(KeyCode key)
+    {
+        if (key == held) return;
+        if (held != KeyCode.None) EngineHost.KeyUp(held);
+        if (key != KeyCode.None) EngineHost.KeyDown(key);
+        held = key;
+    }
+
+    /// <summary>Walks under the lowest feather it wants and steps away from a low one it doesn't.</summary>
+    bool Steer(Func<GameObject, bool> wanted)
+    {
+        var falling = UnityEngine.Object.FindObjectsOfType<ObjectSequence>().Select(s => s.gameObject)
+            .Where(f => f.name == "feather(Clone)" && f.transform.position.y > -3.6f).OrderBy(f => f.transform.position.y).ToList();
+        float x = catcher.position.x;
+        GameObject target = falling.FirstOrDefault(wanted), danger = falling.FirstOrDefault(f => !wanted(f) && f.transform.position.y < -1 && Mathf.Abs(f.transform.position.x - x) < 1.3f);
+        float goal = target != null ? target.transform.position.x : x;
+        float away = danger != null && danger.transform.position.x > x ? -3 : 3;
+        if (danger != null) goal = x + (x + away < -8.1f || x + away > 5.3f ? -away : away);
+        Hold(goal < x - 0.05f ? KeyCode.LeftArrow : goal > x + 0.05f ? KeyCode.RightArrow : KeyCode.None);
+        return Result != null;
+    }
+
+    [Fact]
+    public void CatchingTheAskedCountOfEachKindWins()
+    {
+        Assert.True(EngineHost.RunUntil(() => Steer(Good), 120));
+        Assert.Equal(1, Result);
+        for (int i = 0; i < 3; i++) Assert.Equal(Asked(i), Caught(i));
+        Assert.False(game.aiurel.GetComponent<BoxCollider2D>().enabled);
+    }
+
+    [Fact]
+    public void EachFeatherOfAnotherKindCostsALifeAndTheLastLoses()
+    {
+        Assert.True(EngineHost.RunUntil(() => Steer(f => !Good(f)) || !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 60));
+        Assert.Equal(0, rows.Sum(r => r.Count(s => s.activeSelf)));
+        Assert.True(EngineHost.RunUntil(() => Steer(f => !Good(f)), 120));
+        Assert.Equal(0, Result);
+    }
+}
