@@ -1,5 +1,6 @@
 using EduUtils.Events;
 using UnityEngine;
+using static UnityEngine.EngineHost;
 using Xunit;
 
 public class AiurelCartTest : GameTest
@@ -49,17 +50,17 @@ public class AiurelCartTest : GameTest
         rail.AddComponent<BoxCollider2D>().size = new Vector2(railEnd + 3, 0.2f);
         body.gravityScale = gravity;
         root.SetActive(true);
-        EngineHost.Frame();
+        Frame();
     }
 
     [Fact]
     public void TheCartRunsOnTheRailsPopsEachBalloonItPassesAndWinsAtTheEnd()
     {
         Begin(0, 380);
-        EngineHost.Run(1);
+        Run(1);
         Assert.Equal(0f, body.position.x);
         game.countdownEvent.StringEvent("go");
-        EngineHost.Run(3);
+        Run(3);
         Assert.Equal(12f, body.position.x, 1);
         Assert.True(baloons[0] == null);
         Assert.Equal(-3f, game.bar.position.y, 3);
@@ -75,16 +76,16 @@ public class AiurelCartTest : GameTest
     {
         Begin(1, 3);
         game.countdownEvent.StringEvent("go");
-        EngineHost.MouseDown();
-        EngineHost.Frame();
-        EngineHost.MouseUp();
+        MouseDown();
+        Frame();
+        MouseUp();
         Assert.True(body.velocity.y > 9);
         Assert.True(game.aiurelRef.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("jumping_up"));
-        EngineHost.Run(0.5f);
+        Run(0.5f);
         float vy = body.velocity.y;
-        EngineHost.KeyDown(KeyCode.Space);
-        EngineHost.Frame();
-        EngineHost.KeyUp(KeyCode.Space);
+        KeyDown(KeyCode.Space);
+        Frame();
+        KeyUp(KeyCode.Space);
         Assert.Equal(vy - 9.81f * 0.02f, body.velocity.y, 3);
         game.aiurelRef.GetComponent<TweenCallbackHelper>().StringEvent("upDone");
         Assert.True(RunToEnd(5));
@@ -99,15 +100,15 @@ public class AiurelCartTest : GameTest
         Click(game.reloadGame);
         Assert.Null(GameObject.Find("countdown(Clone)"));
         game.countdownEvent.StringEvent("go");
-        EngineHost.Run(3);
+        Run(3);
         Click(game.reloadGame);
         Assert.Equal(0f, body.position.x);
         Assert.Equal(0f, Cam.transform.position.x);
         Assert.Equal(-4f, game.bar.position.y);
-        EngineHost.Run(1);
+        Run(1);
         Assert.Equal(0f, body.position.x);
         GameObject.Find("countdown(Clone)").GetComponent<TweenCallbackHelper>().StringEvent("go");
-        EngineHost.Run(1);
+        Run(1);
         Assert.Equal(4f, body.position.x, 1);
         Assert.Null(Result);
     }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using static UnityEngine.EngineHost;
 using Xunit;
 
 public class DesertRunnerTest : GameTest
@@ -18,12 +19,10 @@ public class DesertRunnerTest : GameTest
         anim = runner.gameObject.AddComponent<AiurelAnimator>();
         anim.mainRef = game;
         anim.aiurel = game.animator;
-        game.upCol = Box("upCol", runner.gameObject, 1.2f, 2.4f, false);
-        game.downCol = Box("downCol", runner.gameObject, 0.5f, 1, false);
-        GameObject camila = Sequence("Camila", 4, default, Prefabs).gameObject;
-        camila.AddComponent<BoxCollider2D>().size = new Vector2(1, 0.8f);
-        camila.GetComponent<BoxCollider2D>().isTrigger = true;
-        game.obstacles = new[] { Box("soparla", Prefabs, -1.5f, 3.4f, true), Box("Groapa", Prefabs, 0, 0.6f, true), camila, Box("vartej", Prefabs, 0, 2, true) };
+        game.upCol = Box(Obj("upCol", runner.position, runner.gameObject), 1.2f, 2.4f, false);
+        game.downCol = Box(Obj("downCol", runner.position, runner.gameObject), 0.5f, 1, false);
+        game.obstacles = new[] { Box(Obj("soparla", default, Prefabs), -1.5f, 3.4f), Box(Obj("Groapa", default, Prefabs), 0, 0.6f),
+            Box(Sequence("Camila", 4, default, Prefabs).gameObject, 0, 0.8f), Box(Obj("vartej", default, Prefabs), 0, 2) };
         game.arrows = new[] { Obj("up_arrow"), Obj("down_arrow") };
         game.ostrich = Obj("ostrich", new Vector3(3, -4.49f, 0));
         game.ostrich.AddComponent<Animator>();
@@ -35,12 +34,11 @@ public class DesertRunnerTest : GameTest
         fx = Obj("effects").AddComponent<RandomEffectDesert>();
         fx.effect = Obj("dust", default, fx.gameObject).AddComponent<ParticleSystem>();
         fx.effect.gameObject.SetActive(false);
-        EngineHost.Frame();
+        Frame();
     }
 
-    static GameObject Box(string name, GameObject parent, float offsetY, float height, bool trigger)
+    static GameObject Box(GameObject go, float offsetY, float height, bool trigger = true)
     {
-        GameObject go = Obj(name, parent.transform.position, parent);
         BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.size = new Vector2(1, height);
         box.offset = new Vector2(0, offsetY);
@@ -51,12 +49,12 @@ public class DesertRunnerTest : GameTest
     /// <summary>Presses the key; the host gives the move's animation events (hold, then backToRun).</summary>
     void Move(KeyCode key)
     {
-        EngineHost.KeyDown(key);
-        EngineHost.Frame();
-        EngineHost.KeyUp(key);
-        EngineHost.Run(0.2f);
+        KeyDown(key);
+        Frame();
+        KeyUp(key);
+        Run(0.2f);
         if (key == KeyCode.UpArrow) anim.delayJumpAnim(); else anim.delaySlideAnim();
-        EngineHost.Run(1.3f);
+        Run(1.3f);
         anim.backToRun();
     }
 
@@ -67,7 +65,7 @@ public class DesertRunnerTest : GameTest
         while (Result == null && Time.time < 56)
         {
             Collider2D next = Object.FindObjectsOfType<BoxCollider2D>().FirstOrDefault(c => c.isTrigger && c.bounds.min.x > -4.5f && c.bounds.min.x < -3.3f);
-            if (next == null) { EngineHost.Frame(); continue; }
+            if (next == null) { Frame(); continue; }
             Move(next.bounds.min.y > -3.49f ? KeyCode.DownArrow : KeyCode.UpArrow);
             dodged++;
         }
@@ -81,25 +79,24 @@ public class DesertRunnerTest : GameTest
     [Fact]
     public void AMoveWaitsForBackToRunAndEachObstacleTouchedCostsALifeTheLastLoses()
     {
-        Move(KeyCode.UpArrow);
-        EngineHost.KeyDown(KeyCode.DownArrow);
-        EngineHost.Frame();
-        EngineHost.KeyUp(KeyCode.DownArrow);
+        KeyDown(KeyCode.DownArrow);
+        Frame();
+        KeyUp(KeyCode.DownArrow);
         Assert.True(game.downCol.activeSelf);
-        EngineHost.KeyDown(KeyCode.UpArrow);
-        EngineHost.Run(0.5f);
+        KeyDown(KeyCode.UpArrow);
+        Run(0.5f);
         Assert.Equal(-4.49f, runner.position.y, 3);
         anim.backToRun();
-        EngineHost.Run(0.3f);
-        EngineHost.KeyUp(KeyCode.UpArrow);
+        Run(0.3f);
+        KeyUp(KeyCode.UpArrow);
         Assert.Equal(-3.19f, runner.position.y, 3);
         anim.delayJumpAnim();
-        EngineHost.Run(1.3f);
+        Run(1.3f);
         anim.backToRun();
-        Assert.True(EngineHost.RunUntil(() => !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 10));
-        EngineHost.Run(1.4f);
+        Assert.True(RunUntil(() => !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 10));
+        Run(1.4f);
         Assert.Equal(6.68f, game.ostrich.transform.position.x, 2);
-        EngineHost.Run(3);
+        Run(3);
         Assert.Equal(3f, game.ostrich.transform.position.x, 2);
         Assert.True(RunToEnd(20));
         Assert.Equal(0, Result);
@@ -108,13 +105,13 @@ public class DesertRunnerTest : GameTest
     [Fact]
     public void TheRandomEffectShowsAfterItsIntervalAndOnlyOneAtATime()
     {
-        Assert.True(EngineHost.RunUntil(() => fx.showingEffect, 11));
+        Assert.True(RunUntil(() => fx.showingEffect, 11));
         Assert.InRange(Time.time, 5f, 10.05f);
         Assert.True(fx.effect.gameObject.activeSelf && fx.effect.isPlaying);
         float start = Time.time;
-        Assert.True(EngineHost.RunUntil(() => !fx.showingEffect, 7));
+        Assert.True(RunUntil(() => !fx.showingEffect, 7));
         Assert.Equal(6f, Time.time - start, 1);
-        EngineHost.Frame();
+        Frame();
         Assert.True(fx.showingEffect);
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using EduUtils.Visual;
 using UnityEngine;
+using static UnityEngine.EngineHost;
 using Xunit;
 
 public class FeatherFallTest : GameTest
@@ -37,19 +38,19 @@ public class FeatherFallTest : GameTest
         game.smallFeathers0 = rows[0];
         game.smallFeathers1 = rows[1];
         game.smallFeathers2 = rows[2];
-        EngineHost.Frame();
+        Frame();
     }
 
-    static uint Frame(GameObject seq) { return seq.GetComponent<ObjectSequence>().CurrentChildIndex; }
+    static uint Shown(GameObject seq) { return seq.GetComponent<ObjectSequence>().CurrentChildIndex; }
     int Caught(int i) { return rows[i].Count(s => s.activeSelf); }
-    int Asked(int i) { return (int)Frame(game.numbers[i]) + 1; }
-    bool Good(GameObject f) { return Enumerable.Range(0, 3).Any(i => Frame(game.mainSmallFeathers[i]) == Frame(f) && Caught(i) < Asked(i)); }
+    int Asked(int i) { return (int)Shown(game.numbers[i]) + 1; }
+    bool Good(GameObject f) { return Enumerable.Range(0, 3).Any(i => Shown(game.mainSmallFeathers[i]) == Shown(f) && Caught(i) < Asked(i)); }
 
     void Hold(KeyCode key)
     {
         if (key == held) return;
-        if (held != KeyCode.None) EngineHost.KeyUp(held);
-        if (key != KeyCode.None) EngineHost.KeyDown(key);
+        if (held != KeyCode.None) KeyUp(held);
+        if (key != KeyCode.None) KeyDown(key);
         held = key;
     }
 
@@ -70,7 +71,7 @@ public class FeatherFallTest : GameTest
     [Fact]
     public void CatchingTheAskedCountOfEachKindWins()
     {
-        Assert.True(EngineHost.RunUntil(() => Steer(Good), 120));
+        Assert.True(RunUntil(() => Steer(Good), 120));
         Assert.Equal(1, Result);
         for (int i = 0; i < 3; i++) Assert.Equal(Asked(i), Caught(i));
         Assert.False(game.aiurel.GetComponent<BoxCollider2D>().enabled);
@@ -79,9 +80,9 @@ public class FeatherFallTest : GameTest
     [Fact]
     public void EachFeatherOfAnotherKindCostsALifeAndTheLastLoses()
     {
-        Assert.True(EngineHost.RunUntil(() => Steer(f => !Good(f)) || !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 60));
+        Assert.True(RunUntil(() => Steer(f => !Good(f)) || !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 60));
         Assert.Equal(0, rows.Sum(r => r.Count(s => s.activeSelf)));
-        Assert.True(EngineHost.RunUntil(() => Steer(f => !Good(f)), 120));
+        Assert.True(RunUntil(() => Steer(f => !Good(f)), 120));
         Assert.Equal(0, Result);
     }
 }

@@ -1,5 +1,6 @@
 using EduUtils.Visual;
 using UnityEngine;
+using static UnityEngine.EngineHost;
 using Xunit;
 
 public class FlyUpTest : GameTest
@@ -29,7 +30,7 @@ public class FlyUpTest : GameTest
         game.trambulina = Cloud("trambulina", 0, -5.5f).AddComponent<Animator>();
         trampoline = game.trambulina.gameObject.AddComponent<Trambulin>();
         trampoline.animator = game.trambulina;
-        EngineHost.Frame();
+        Frame();
     }
 
     static GameObject Cloud(string name, float x, float y)
@@ -43,41 +44,41 @@ public class FlyUpTest : GameTest
 
     void Hold(KeyCode key, float seconds)
     {
-        EngineHost.KeyDown(key);
-        EngineHost.Run(seconds);
-        EngineHost.KeyUp(key);
+        KeyDown(key);
+        Run(seconds);
+        KeyUp(key);
     }
 
     [Fact]
     public void ANorCloudPushesItUpAndAnotherCloudOpensTheParachuteAndWins()
     {
-        EngineHost.Run(0.16f);
+        Run(0.16f);
         trampoline.nextStep();
         Assert.False(body.isKinematic);
         Assert.Equal(1u, aiurel.GetComponent<ObjectSequence>().CurrentChildIndex);
         Hold(KeyCode.RightArrow, 0.3f);
-        Assert.True(EngineHost.RunUntil(() => aiurel.position.y > 4, 3));
+        Assert.True(RunUntil(() => aiurel.position.y > 4, 3));
         trampoline.idle();
         Assert.Equal(aiurel.position.y + 4.11f, Cam.transform.position.y, 3);
         Assert.True(game.bar.localPosition.y > -3.9f);
-        EngineHost.KeyDown(KeyCode.LeftArrow);
-        Assert.True(EngineHost.RunUntil(() => game.parachute.activeSelf, 2));
-        EngineHost.KeyUp(KeyCode.LeftArrow);
+        KeyDown(KeyCode.LeftArrow);
+        Assert.True(RunUntil(() => game.parachute.activeSelf, 2));
+        KeyUp(KeyCode.LeftArrow);
         Assert.Equal(0u, aiurel.GetComponent<ObjectSequence>().CurrentChildIndex);
         Assert.False(aiurel.GetComponent<PolygonCollider2D>().enabled);
         Assert.Equal(clouds[1].transform.position, GameObject.Find("rain(Clone)").transform.position);
-        EngineHost.Run(4.4f);
+        Run(4.4f);
         Assert.Null(Result);
-        EngineHost.Run(0.2f);
+        Run(0.2f);
         Assert.Equal(1, Result);
     }
 
     [Fact]
     public void TheTrampolineBouncesItBackAndFallingBesideItLoses()
     {
-        Assert.True(EngineHost.RunUntil(() => body.velocity.y < 0, 2));
+        Assert.True(RunUntil(() => body.velocity.y < 0, 2));
         Assert.True(aiurel.position.y < 3.5f);
-        Assert.True(EngineHost.RunUntil(() => body.velocity.y > 0, 3));
+        Assert.True(RunUntil(() => body.velocity.y > 0, 3));
         Assert.True(aiurel.position.y > -5.5f);
         Hold(KeyCode.LeftArrow, 0.8f);
         Assert.Equal(-4f, aiurel.position.x, 1);
