@@ -313,6 +313,7 @@ public class findThePicture : MainGameScript
             if ((int)pictures[index].GetComponent<ObjectSequence>().CurrentChildIndex == corFr)
             {
                 Debug.Log("ok");
+                canClick = false;
                 sManager.Play(goodFXClip);
                 GameObject curEffect = Instantiate(effect);
                 curEffect.transform.position = new Vector3(buttons[index].transform.position.x, buttons[index].transform.position.y-0.5f, 0);
