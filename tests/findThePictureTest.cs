@@ -88,13 +88,15 @@ public class findThePictureTest : GameTest
     }
 
     [Fact]
-    public void AWrongPictureCostsALifeAndTheLastLifeLoses()
+    public void AWrongPictureCostsALifeTheSyllableReplaysAndTheLastLifeLoses()
     {
         int group = Hear();
         Click(Pick(group, false));
         Click(game.checkBtn);
         Assert.Equal(2u, Shown(game.nano));
         Assert.Equal(1, Lives());
+        Click(game.reloadSound);
+        Assert.Equal(group, Hear());
         Click(Pick(group, false));
         Click(game.checkBtn);
         Assert.Equal(0, Result);
