@@ -6,9 +6,7 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        InQuad,
-        OutQuad,
-        InOutQuad
+        OutQuad
     }
 
     /// <summary>How DORotate gets from the start angle to the end angle (only z is used).</summary>
@@ -18,8 +16,6 @@ namespace DG.Tweening
         Fast,
         /// <summary>From the current angle straight to the given value, no wrapping (-360 is a full turn).</summary>
         FastBeyond360,
-        /// <summary>The given value is added to the start angle.</summary>
-        WorldAxisAdd,
         /// <summary>The given value is added to the start angle.</summary>
         LocalAxisAdd
     }

@@ -49,7 +49,7 @@ namespace DG.Tweening
                         case RotateMode.FastBeyond360:
                             end = final = endValue.z;
                             break;
-                        default:  // WorldAxisAdd, LocalAxisAdd
+                        default:  // LocalAxisAdd
                             end = final = start + endValue.z;
                             break;
                     }

@@ -108,8 +108,6 @@ namespace DG.Tweening
         {
             switch (ease) {
                 case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 default: return t * (2f - t);  // OutQuad, also for Unset
             }
         }

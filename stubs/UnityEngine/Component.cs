@@ -21,7 +21,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() { return attachedTo.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
-        public bool CompareTag(string value) { return attachedTo.tag == value; }
 
         internal virtual void OnBecameActive() { }
     }
@@ -50,15 +49,6 @@ namespace UnityEngine
 
         public void CancelInvoke() { Scene.invokes.RemoveAll(i => ReferenceEquals(i.target, this)); }
 
-        public void CancelInvoke(string methodName)
-        {
-            Scene.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Scene.invokes.Exists(i => ReferenceEquals(i.target, this) && i.method == methodName);
-        }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -111,8 +111,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public bool CompareTag(string value) { return tag == value; }
-
         public static GameObject Find(string name)
         {
             foreach (GameObject go in Scene.objects)

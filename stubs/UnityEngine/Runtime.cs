@@ -12,7 +12,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, UpArrow, DownArrow, RightArrow, LeftArrow, Return, Escape }
+    public enum KeyCode { None, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
 
     public static class Input
     {
@@ -22,8 +22,6 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return buttonHeld[button]; }
         public static bool GetMouseButtonDown(int button) { return buttonDown[button]; }
         public static bool GetMouseButtonUp(int button) { return buttonUp[button]; }
 
@@ -65,7 +63,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { EngineHost.LogWriter?.WriteLine(message); }
-        public static void LogWarning(object message) { EngineHost.LogWriter?.WriteLine("Warning: " + message); }
         public static void LogError(object message) { EngineHost.LogWriter?.WriteLine("Error: " + message); }
     }
 

@@ -76,12 +76,6 @@ namespace UnityEngine
             set { localAngle = value.z - (parentTransform != null ? parentTransform.WorldAngle() : 0f); }
         }
 
-        public Quaternion localRotation
-        {
-            get { return Quaternion.Euler(0, 0, localAngle); }
-            set { localAngle = value.eulerAngles.z; }
-        }
-
         public Quaternion rotation
         {
             get { return Quaternion.Euler(0, 0, WorldAngle()); }
