@@ -133,7 +133,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!engineType && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (!Serializable(f.FieldType)) continue;
                     f.SetValue(to, CopyValue(f.GetValue(from), map));
@@ -171,7 +171,7 @@ namespace UnityEngine
             object result = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             for (Type bt = t; bt != null && bt != typeof(object); bt = bt.BaseType)
                 foreach (FieldInfo f in bt.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && Serializable(f.FieldType)) f.SetValue(result, CopyValue(f.GetValue(value), map));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType)) f.SetValue(result, CopyValue(f.GetValue(value), map));
             return result;
         }
     }
