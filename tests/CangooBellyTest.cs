@@ -43,8 +43,6 @@ public class CangooBellyTest : GameTest
         return found;
     }
 
-    bool Life(int i) => game.lifeHUD.transform.GetChild(i).gameObject.activeSelf;
-
     [Fact]
     public void SeventeenAiurelTapsWin()
     {
@@ -55,7 +53,7 @@ public class CangooBellyTest : GameTest
             Assert.Equal(1u, tapped.GetComponent<ObjectSequence>().CurrentChildIndex);
         }
         Assert.Equal(1, Result);
-        Assert.True(Life(1));
+        Assert.Equal(2, Lives(game.lifeHUD));
     }
 
     [Fact]
@@ -68,10 +66,10 @@ public class CangooBellyTest : GameTest
         Assert.Equal(0, game.counter);
         for (int i = 0; i < 3; i++) TapRisen("aiurel");
         GameObject kangoo = TapRisen("kangoo");
-        Assert.False(Life(1));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Assert.Null(Result);
         Click(kangoo);
-        Assert.True(Life(0));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Assert.Equal(3, game.counter);
         TapRisen("kangoo");
         Assert.Equal(0, Result);

@@ -94,7 +94,7 @@ public class CastleTest : GameTest
     {
         Drag(E.RECT, Cell(3));
         Assert.False(Cell(3).filled);
-        Assert.False(manager.lifeHUD.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(1, Lives(manager.lifeHUD));
         Drag(E.RECT, Cell(2));
         Assert.Equal(0u, Count(E.RECT));
         Drag(E.RECT, Cell(3));

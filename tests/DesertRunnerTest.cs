@@ -71,7 +71,7 @@ public class DesertRunnerTest : GameTest
         }
         Assert.Equal(1, Result);
         Assert.Equal(10, dodged);
-        Assert.Equal(3, game.lifeHUD.GetComponentsInChildren<Transform>().Length - 1);
+        Assert.Equal(3, Lives(game.lifeHUD));
         Assert.Equal(3f, runner.position.x, 2);
         Assert.Equal(0f, game.bar.localPosition.y, 1);
     }
@@ -93,7 +93,7 @@ public class DesertRunnerTest : GameTest
         anim.delayJumpAnim();
         Run(1.3f);
         anim.backToRun();
-        Assert.True(RunUntil(() => !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 10));
+        Assert.True(RunUntil(() => Lives(game.lifeHUD) < 3, 10));
         Run(1.4f);
         Assert.Equal(6.68f, game.ostrich.transform.position.x, 2);
         Run(3);

@@ -10,7 +10,6 @@ public class FeatherFallTest : GameTest
     readonly FeatherFall game;
     readonly Transform catcher;
     GameObject[][] rows;
-    KeyCode held;
 
     public FeatherFallTest()
     {
@@ -46,14 +45,6 @@ public class FeatherFallTest : GameTest
     int Asked(int i) { return (int)Shown(game.numbers[i]) + 1; }
     bool Good(GameObject f) { return Enumerable.Range(0, 3).Any(i => Shown(game.mainSmallFeathers[i]) == Shown(f) && Caught(i) < Asked(i)); }
 
-    void Hold(KeyCode key)
-    {
-        if (key == held) return;
-        if (held != KeyCode.None) KeyUp(held);
-        if (key != KeyCode.None) KeyDown(key);
-        held = key;
-    }
-
     /// <summary>Walks under the lowest feather it wants and steps away from a low one it doesn't.</summary>
     bool Steer(Func<GameObject, bool> wanted)
     {
@@ -64,7 +55,8 @@ public class FeatherFallTest : GameTest
         float goal = target != null ? target.transform.position.x : x;
         float away = danger != null && danger.transform.position.x > x ? -3 : 3;
         if (danger != null) goal = x + (x + away < -8.1f || x + away > 5.3f ? -away : away);
-        Hold(goal < x - 0.05f ? KeyCode.LeftArrow : goal > x + 0.05f ? KeyCode.RightArrow : KeyCode.None);
+        Hold(KeyCode.LeftArrow, goal < x - 0.05f);
+        Hold(KeyCode.RightArrow, goal > x + 0.05f);
         return Result != null;
     }
 
@@ -80,7 +72,7 @@ public class FeatherFallTest : GameTest
     [Fact]
     public void EachFeatherOfAnotherKindCostsALifeAndTheLastLoses()
     {
-        Assert.True(RunUntil(() => Steer(f => !Good(f)) || !game.lifeHUD.transform.GetChild(2).gameObject.activeSelf, 60));
+        Assert.True(RunUntil(() => Steer(f => !Good(f)) || Lives(game.lifeHUD) < 3, 60));
         Assert.Equal(0, rows.Sum(r => r.Count(s => s.activeSelf)));
         Assert.True(RunUntil(() => Steer(f => !Good(f)), 120));
         Assert.Equal(0, Result);

@@ -70,6 +70,14 @@ public abstract class GameTest : IDisposable
         return go.AddComponent<LifeHUD>();
     }
 
+    /// <summary>The life icons still shown.</summary>
+    protected static int Lives(LifeHUD hud)
+    {
+        int n = 0;
+        foreach (Transform icon in hud.transform) if (icon.gameObject.activeSelf) n++;
+        return n;
+    }
+
     protected static AudioClip Clip(float seconds = 0.5f)
     {
         return AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
@@ -80,6 +88,13 @@ public abstract class GameTest : IDisposable
         AudioClip[] clips = new AudioClip[count];
         for (int i = 0; i < count; i++) clips[i] = Clip(seconds);
         return clips;
+    }
+
+    /// <summary>Holds the key down while on is true, releases it once on is false.</summary>
+    protected static void Hold(KeyCode key, bool on)
+    {
+        if (on && !Input.GetKey(key)) EngineHost.KeyDown(key);
+        else if (!on && Input.GetKey(key)) EngineHost.KeyUp(key);
     }
 
     protected static void Click(GameObject target) { EngineHost.Click(target); }

@@ -32,8 +32,6 @@ public class IndianCopyTest : GameTest
 
     void Toggle(int s) { Click(game.buttons[s]); EngineHost.Run(0.15f); }
 
-    bool Life(int i) => game.lifeHUD.transform.GetChild(i).gameObject.activeSelf;
-
     [Fact]
     public void DressingAiurelLikeTheModelWinsAtCheck()
     {
@@ -55,14 +53,14 @@ public class IndianCopyTest : GameTest
     public void AMismatchCostsALifeACheckWithoutANewPickIsRefusedAndTheLastLoses()
     {
         Click(game.doneBtn);
-        Assert.True(Life(1));
+        Assert.Equal(2, Lives(game.lifeHUD));
         Toggle(0);
         Assert.False(game.buttons[1].GetComponent<BoxCollider2D>().enabled);
         Click(pieces[0][(Index(game.Indian[0]) + 1) % 5]);
         Click(game.doneBtn);
-        Assert.False(Life(1));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(game.doneBtn);
-        Assert.True(Life(0));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Assert.Null(Result);
         Click(pieces[0][(Index(game.Indian[0]) + 2) % 5]);
         Click(game.doneBtn);

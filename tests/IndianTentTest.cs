@@ -44,8 +44,6 @@ public class IndianTentTest : GameTest
     GameObject Hole(GameObject piece, int offset = 0) =>
         holes.First(h => h.name == ((piece.GetComponent<ObjectSequence>().CurrentChildIndex + offset) % holes.Length).ToString());
 
-    bool Life(int i) => game.lifeHUD.transform.GetChild(i).gameObject.activeSelf;
-
     [Theory]
     [InlineData(0, 6)]
     [InlineData(1, 8)]
@@ -76,9 +74,9 @@ public class IndianTentTest : GameTest
         Click(pieces[1]);
         Assert.Equal(1f, pieces[1].GetComponent<ObjectSequence>().CurrentChild.GetComponent<SpriteRenderer>().color.a);
         Click(Hole(piece, 1));
-        Assert.False(Life(1));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(Hole(piece, 1));
-        Assert.True(Life(0));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Assert.Null(Result);
         Click(Hole(piece, 2));
         Assert.Equal(0, Result);

@@ -22,7 +22,6 @@ public class LampionGameTest : GameTest
         game.lifeHUD = Lifes(3);
     }
 
-    int Lives() { int n = 0; foreach (Transform t in game.lifeHUD.transform) if (t.gameObject.activeSelf) n++; return n; }
 
     void FlyTo(float y) { Assert.True(EngineHost.RunUntil(() => lamp.transform.position.y > y, 60)); }
 
@@ -42,7 +41,7 @@ public class LampionGameTest : GameTest
         EngineHost.Frame();
         FlyTo(12);
         Assert.Equal(1u, lamp.CurrentChildIndex);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Lives(game.lifeHUD));
         Steer(KeyCode.RightArrow, 3);
         FlyTo(31);
         Assert.True(glow == null);
@@ -52,7 +51,7 @@ public class LampionGameTest : GameTest
         Assert.True(RunToEnd(60));
         Assert.Equal(1, Result);
         Assert.Equal(0u, lamp.CurrentChildIndex);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Lives(game.lifeHUD));
         Assert.True(lamp.transform.position.y > 115);
     }
 
@@ -67,7 +66,7 @@ public class LampionGameTest : GameTest
         Assert.Equal(0u, lamp.CurrentChildIndex);
         FlyTo(12);
         Assert.Equal(1u, lamp.CurrentChildIndex);
-        Assert.Equal(2, Lives());
+        Assert.Equal(2, Lives(game.lifeHUD));
         Assert.NotNull(GameObject.Find("poof(Clone)"));
         FlyTo(17);
         Assert.Equal(2u, lamp.CurrentChildIndex);

@@ -82,7 +82,7 @@ public class MahjongTest : GameTest
         Click(Piece(1).gameObject);
         Click(Piece(2).gameObject);
         Assert.True(Piece(1).gameObject.activeSelf && Piece(2).gameObject.activeSelf);
-        Assert.False(manager.lifeHUD.transform.GetChild(1).gameObject.activeSelf);
+        Assert.Equal(1, Lives(manager.lifeHUD));
         Click(Piece(2).gameObject);
         Click(Piece(3).gameObject);
         Click(Piece(1).gameObject);

@@ -39,19 +39,10 @@ public class MainGarbagLifterTest : GameTest
 
     LiftableGarbage[] Pieces() { return game.currentLevel.GetComponentsInChildren<LiftableGarbage>(); }
 
-    static void ClickAt(Vector3 point)
-    {
-        EngineHost.PointAt(point);
-        EngineHost.MouseDown();
-        EngineHost.Frame();
-        EngineHost.MouseUp();
-        EngineHost.Frame();
-    }
-
     /// <summary>Ties a balloon to the piece and lets it rise into the collector.</summary>
     static void Lift(LiftableGarbage piece)
     {
-        ClickAt(piece.transform.position + Vector3.one);
+        EngineHost.Click(piece.transform.position + Vector3.one);
         piece.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 5);
         Assert.True(EngineHost.RunUntil(() => piece == null, 3));
     }
@@ -74,7 +65,7 @@ public class MainGarbagLifterTest : GameTest
     {
         Vector3 at = Pieces()[0].transform.position;
         var spots = Enumerable.Range(0, 25).Where(i => i != 12).Select(i => at + new Vector3(i % 5 - 2, i / 5 - 2, 0) * 0.6f).ToList();
-        for (int i = 0; i < 21; i++) ClickAt(spots[i]);
+        for (int i = 0; i < 21; i++) EngineHost.Click(spots[i]);
         Assert.Equal(20, game.countTheBaloons);
         Assert.Equal(20, Object.FindObjectsOfType<Baloon>().Length);
         GameObject popped = game.curBaloons[3];
@@ -83,7 +74,7 @@ public class MainGarbagLifterTest : GameTest
         Assert.Equal(19, game.countTheBaloons);
         Assert.DoesNotContain(popped, game.curBaloons);
         Assert.NotNull(GameObject.Find("pop(Clone)"));
-        ClickAt(spots[20]);
+        EngineHost.Click(spots[20]);
         Assert.Equal(20, game.countTheBaloons);
     }
 
@@ -92,7 +83,7 @@ public class MainGarbagLifterTest : GameTest
     {
         GameObject first = game.currentLevel;
         Lift(Pieces()[0]);
-        ClickAt(Pieces()[0].transform.position + Vector3.one);
+        EngineHost.Click(Pieces()[0].transform.position + Vector3.one);
         GameObject tied = game.curBaloons.Last();
         Click(game.resetBtn);
         Assert.True(first == null && tied == null);

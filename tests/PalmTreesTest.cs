@@ -55,8 +55,6 @@ public class PalmTreesTest : GameTest
 
     bool Outlined => game.palmTreeBtn.GetComponent<_2dxFX_Outline>().enabled;
 
-    bool Life(int i) => game.lifeHUD.transform.GetChild(i).gameObject.activeSelf;
-
     [Fact]
     public void PlantingTheAskedCountInTheAskedColumnFiveTimesWins()
     {
@@ -90,9 +88,9 @@ public class PalmTreesTest : GameTest
         Click(game.palmTreeBtn);
         GameObject other = cells[(col + 1) % 5][0];
         Click(other);
-        Assert.False(Life(1));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(other);
-        Assert.True(Life(0));
+        Assert.Equal(1, Lives(game.lifeHUD));
         Assert.False(trees[(col + 1) % 5][0].activeSelf);
         for (int r = 0; r <= count % 5; r++) Click(cells[col][r]);
         Click(game.checkBtns[col]);

@@ -33,7 +33,6 @@ public class ParrotLottoTest : GameTest
 
     static uint Shown(GameObject o) { return o.GetComponent<ObjectSequence>().CurrentChildIndex; }
     static bool Blinking(GameObject o) { return o.GetComponent<ObjectSequence>().CurrentChild.GetComponent<_2dxFX_Outline>().enabled; }
-    int Lives() { return game.lifeHUD.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
 
     /// <summary>A shown card whose picture (and number circle beneath it) match the blinking card's or not.</summary>
     GameObject Card(bool picture, bool number)
@@ -72,13 +71,13 @@ public class ParrotLottoTest : GameTest
         GameObject wrong = Card(false, true);
         Click(wrong);
         Click(wrong);
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(Card(true, true));
         Click(game.halfCardDown.First(c => c.activeSelf));
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Lives(game.lifeHUD));
         EngineHost.Run(1.6f);
         Click(Card(false, true));
-        Assert.Equal(0, Lives());
+        Assert.Equal(0, Lives(game.lifeHUD));
         EngineHost.Run(1.4f);
         Assert.Null(Result);
         Assert.True(RunToEnd(0.2f));
@@ -90,13 +89,13 @@ public class ParrotLottoTest : GameTest
     {
         Build(DificultyLevel.MEDIUM);
         Click(Card(true, false));
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Lives(game.lifeHUD));
         GameObject right = Card(true, true);
         Click(right);
         Assert.False(right.activeSelf);
         EngineHost.Run(1.6f);
         Click(Card(false, true));
-        Assert.Equal(0, Lives());
+        Assert.Equal(0, Lives(game.lifeHUD));
         Assert.True(RunToEnd(1.1f));
         Assert.Equal(0, Result);
     }

@@ -66,7 +66,7 @@ public class PawsGameTest : GameTest
     {
         Click(badPaw);
         Assert.Null(Result);
-        Assert.Equal(1, game.lifeHUD.transform.GetChild(0).gameObject.activeSelf ? 1 : 0);
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(badPaw);
         Assert.Equal(0, Result);
     }

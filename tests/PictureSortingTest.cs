@@ -34,7 +34,6 @@ public class PictureSortingTest : GameTest
     }
 
     static GameObject Shown(GameObject o) { return o.GetComponent<ObjectSequence>().CurrentChild; }
-    int Lives() { return game.lifeHUD.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf); }
 
     /// <summary>Once a picture is highlighted and the albums are still: an album whose image tag is the picture's, or not.</summary>
     GameObject Album(bool right)
@@ -67,12 +66,12 @@ public class PictureSortingTest : GameTest
         GameObject wrong = Album(false);
         Click(wrong);
         Click(wrong);
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(Album(true));
         Click(wrong);
-        Assert.Equal(1, Lives());
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(Album(false));
-        Assert.Equal(0, Lives());
+        Assert.Equal(0, Lives(game.lifeHUD));
         Assert.Equal(0, Result);
     }
 }

@@ -33,7 +33,6 @@ public class PieClockTest : GameTest
     }
 
     ObjectSequence Pie(int i) { return game.pies[i].GetComponent<ObjectSequence>(); }
-    int LivesLeft() { return game.lifeHUD.GetComponentsInChildren<Transform>().Length - 1; }
 
     [Theory]
     [InlineData(0, 10)]
@@ -59,7 +58,7 @@ public class PieClockTest : GameTest
         }
         Assert.Equal(1, Result);
         Assert.Equal(difficulty == 1 ? 0b1111 : 0b0110, used);
-        Assert.Equal(2, LivesLeft());
+        Assert.Equal(2, Lives(game.lifeHUD));
     }
 
     bool Ready(out int oven)
@@ -79,9 +78,9 @@ public class PieClockTest : GameTest
         Click(doors[1].gameObject);
         Assert.True(Down(1));
         Assert.Equal(0u, Pie(1).CurrentChildIndex);
-        Assert.Equal(1, LivesLeft());
+        Assert.Equal(1, Lives(game.lifeHUD));
         Click(doors[1].gameObject);
-        Assert.Equal(1, LivesLeft());
+        Assert.Equal(1, Lives(game.lifeHUD));
         EngineHost.Run(1f);
         doors[1].playIdle();
         Assert.True(game.pies[1].activeSelf && game.canClickOnOven[1]);

@@ -44,12 +44,6 @@ public class PopcornCatcherTest : GameTest
         return Result != null;
     }
 
-    static void Hold(KeyCode key, bool on)
-    {
-        if (on && !Input.GetKey(key)) EngineHost.KeyDown(key);
-        else if (!on && Input.GetKey(key)) EngineHost.KeyUp(key);
-    }
-
     [Fact]
     public void CatchingTwentyFourPopcornsWhileDodgingStonesWins()
     {

@@ -23,38 +23,22 @@ namespace DG.Tweening
         /// <summary>Drops all tweens without any callback.</summary>
         internal static void Clear()
         {
-            foreach (Tween tween in tweens)
-                tween.killed = true;
             tweens.Clear();
         }
 
-        /// <summary>Kills every tween (OnKill fires, OnComplete does not). Returns how many were killed.</summary>
-        public static int KillAll()
+        /// <summary>Kills every tween (OnKill fires, OnComplete does not).</summary>
+        public static void KillAll()
         {
-            int count = 0;
-            foreach (Tween tween in tweens.ToArray()) {
-                if (tween.killed)
-                    continue;
+            foreach (Tween tween in tweens.ToArray())
                 tween.Kill();
-                count++;
-            }
-            return count;
         }
 
-        /// <summary>Kills the tweens of one target, completing them first when asked.</summary>
-        internal static int Kill(Component target, bool complete)
+        /// <summary>Kills the tweens of one target.</summary>
+        internal static void Kill(Component target)
         {
-            int count = 0;
-            foreach (Tween tween in tweens.ToArray()) {
-                if (tween.killed || !ReferenceEquals(tween.target, target))
-                    continue;
-                if (complete)
-                    tween.Finish();
-                else
+            foreach (Tween tween in tweens.ToArray())
+                if (ReferenceEquals(tween.target, target))
                     tween.Kill();
-                count++;
-            }
-            return count;
         }
     }
 }

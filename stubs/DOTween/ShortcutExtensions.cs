@@ -8,21 +8,21 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         /// <summary>Moves the world position to endValue.</summary>
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default(Vector3);
             return Create(target, duration,
                 () => start = target.position,
-                p => target.position = Snap(Lerp(start, endValue, p), snapping));
+                p => target.position = Lerp(start, endValue, p));
         }
 
         /// <summary>Moves the local position to endValue.</summary>
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default(Vector3);
             return Create(target, duration,
                 () => start = target.localPosition,
-                p => target.localPosition = Snap(Lerp(start, endValue, p), snapping));
+                p => target.localPosition = Lerp(start, endValue, p));
         }
 
         /// <summary>Scales localScale to endValue.</summary>
@@ -80,13 +80,10 @@ namespace DG.Tweening
                 });
         }
 
-        /// <summary>
-        /// Kills the tweens whose target is this component (OnKill fires). With complete, each first
-        /// jumps to its final value and calls OnComplete. Returns how many were killed.
-        /// </summary>
-        public static int DOKill(this Component target, bool complete = false)
+        /// <summary>Kills the tweens whose target is this component (OnKill fires, OnComplete does not).</summary>
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target, complete);
+            DOTween.Kill(target);
         }
 
         private static Tweener Create(Transform target, float duration, Action startup, Action<float> apply)
@@ -99,11 +96,6 @@ namespace DG.Tweening
         private static Vector3 Lerp(Vector3 a, Vector3 b, float p)
         {
             return p >= 1f ? b : new Vector3(a.x + (b.x - a.x) * p, a.y + (b.y - a.y) * p, a.z + (b.z - a.z) * p);
-        }
-
-        private static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3(Mathf.RoundToInt(v.x), Mathf.RoundToInt(v.y), Mathf.RoundToInt(v.z)) : v;
         }
 
         private static void SetAngle(Transform target, float z)

@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    /// <summary>A running animation of one value of one target.</summary>
+    /// <summary>A running animation of one value of one target; the shortcut that made it reads and writes the value.</summary>
     public abstract class Tween
     {
         // Slack for float frame times summing to just under a duration or delay.
@@ -16,27 +16,25 @@ namespace DG.Tweening
         internal readonly Component target;
         internal readonly float duration;
         internal float delay;
-        internal int loops = 1;            // -1 = endless
+        internal int loops = 1;
         internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         internal TweenCallback onKill;
 
         internal double elapsed;           // time since the first update, delay included
         internal bool started;             // start value captured
-        internal bool completed;
         internal bool killed;
 
-        internal Tween(Component target, float duration)
+        private readonly Action startup;         // reads the start value from the target
+        private readonly Action<float> apply;    // writes the value for the eased progress (0 = start, 1 = end)
+
+        internal Tween(Component target, float duration, Action startup, Action<float> apply)
         {
             this.target = target;
             this.duration = duration;
+            this.startup = startup;
+            this.apply = apply;
         }
-
-        /// <summary>Reads the start value from the target.</summary>
-        internal abstract void Startup();
-
-        /// <summary>Writes the value for the eased progress (0 = start, 1 = final value).</summary>
-        internal abstract void Apply(float progress);
 
         internal void Advance(float deltaTime)
         {
@@ -51,34 +49,17 @@ namespace DG.Tweening
                 return;
             if (!started) {
                 started = true;
-                Startup();
+                startup();
             }
             double time = Math.Max(0.0, elapsed - delay);
-            if (duration <= 0f || (loops > 0 && time + Epsilon >= (double)duration * loops)) {
-                Finish();
-                return;
-            }
-            double inLoop = time % duration;   // Restart: every loop begins again at the start value
-            Apply(Evaluate(ease, (float)(inLoop / duration)));
-        }
-
-        /// <summary>Jumps to the final value, calls OnComplete, then kills the tween.</summary>
-        internal void Finish()
-        {
-            if (killed || completed)
-                return;
-            completed = true;
-            if (target == null) {
+            if (duration <= 0f || time + Epsilon >= (double)duration * loops) {
+                apply(1f);
+                Call(onComplete);
                 Kill();
                 return;
             }
-            if (!started) {
-                started = true;
-                Startup();
-            }
-            Apply(1f);
-            Call(onComplete);
-            Kill();
+            double inLoop = time % duration;   // Restart: every loop begins again at the start value
+            apply(Evaluate(ease, (float)(inLoop / duration)));
         }
 
         /// <summary>Stops the tween for good and calls OnKill.</summary>
@@ -113,21 +94,11 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>A tween whose start and value writing are given as delegates by the shortcut that made it.</summary>
     public class Tweener : Tween
     {
-        private readonly Action startup;
-        private readonly Action<float> apply;
-
         internal Tweener(Component target, float duration, Action startup, Action<float> apply)
-            : base(target, duration)
+            : base(target, duration, startup, apply)
         {
-            this.startup = startup;
-            this.apply = apply;
         }
-
-        internal override void Startup() => startup();
-
-        internal override void Apply(float progress) => apply(progress);
     }
 }

@@ -16,10 +16,10 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Plays the tween this many times, each time from the start value; -1 = endless.</summary>
+        /// <summary>Plays the tween this many times, each time from the start value.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            t.loops = loops < 0 ? -1 : System.Math.Max(1, loops);
+            t.loops = System.Math.Max(1, loops);
             return t;
         }
 

@@ -15,12 +15,6 @@ namespace UnityEngine
         public string tag { get { return attachedTo.tag; } set { attachedTo.tag = value; } }
 
         public T GetComponent<T>() { return attachedTo.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return attachedTo.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return attachedTo.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return attachedTo.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>() { return attachedTo.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return attachedTo.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return attachedTo.GetComponentInParent<T>(); }
 
         internal virtual void OnBecameActive() { }
     }

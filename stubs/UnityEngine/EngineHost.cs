@@ -3,7 +3,6 @@
 // pointer. Scene holds the objects and runs the MonoBehaviour messages in Unity's order.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 
@@ -12,9 +11,7 @@ namespace UnityEngine
     public static class EngineHost
     {
         /// <summary>Seconds a frame lasts.</summary>
-        public static float FrameTime = 0.02f;
-        /// <summary>Where Debug.Log writes; nothing is written while it is null.</summary>
-        public static TextWriter LogWriter;
+        const float FrameTime = 0.02f;
         /// <summary>What Application.persistentDataPath gives; a temporary folder while it is null.</summary>
         public static string PersistentDataPath;
         /// <summary>Exceptions thrown by the scripts' messages; the engine logs them and goes on, as Unity does.</summary>
@@ -31,9 +28,6 @@ namespace UnityEngine
             DG.Tweening.DOTween.Clear();
             Input.Clear();
             Time.time = 0f;
-            Time.deltaTime = 0f;
-            Screen.width = 1920;
-            Screen.height = 1080;
             Exceptions.Clear();
         }
 
@@ -72,16 +66,21 @@ namespace UnityEngine
         }
 
         /// <summary>Puts the pointer on an object: the centre of its collider, else its position.</summary>
-        public static void PointAt(GameObject target)
+        public static void PointAt(GameObject target) { PointAt(Centre(target)); }
+
+        static Vector3 Centre(GameObject target)
         {
             Collider2D col = target.GetComponent<Collider2D>();
-            PointAt(col != null ? col.bounds.center : target.transform.position);
+            return col != null ? col.bounds.center : target.transform.position;
         }
 
         /// <summary>Points at the object, presses for a frame, releases for a frame.</summary>
-        public static void Click(GameObject target)
+        public static void Click(GameObject target) { Click(Centre(target)); }
+
+        /// <summary>Points at a world point, presses for a frame, releases for a frame.</summary>
+        public static void Click(Vector3 world)
         {
-            PointAt(target);
+            PointAt(world);
             MouseDown();
             Frame();
             MouseUp();
@@ -125,13 +124,10 @@ namespace UnityEngine
             try { m.Invoke(b, args); }
             catch (TargetInvocationException e)
             {
-                Exceptions().Add(e.InnerException);
-                Debug.LogError(e.InnerException);
+                EngineHost.Exceptions.Add(e.InnerException);
             }
             return true;
         }
-
-        static List<Exception> Exceptions() { return EngineHost.Exceptions; }
 
         internal static void Wake(Component c)
         {
@@ -206,7 +202,6 @@ namespace UnityEngine
 
         internal static void RunFrame(float dt)
         {
-            Time.deltaTime = dt;
             Time.time += dt;
             for (int pass = 0; pass < 10; pass++)
             {

@@ -12,7 +12,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -50,11 +49,9 @@ namespace UnityEngine
             components.Add(c);
         }
 
-        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            Component c = (Component)Activator.CreateInstance(type, true);
+            T c = (T)Activator.CreateInstance(typeof(T), true);
             Attach(c);
             if (activeInHierarchy && Scene.suspendAwake == 0) Scene.Wake(c);
             return c;
@@ -75,11 +72,9 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
+        public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>(false);
             return all.Length > 0 ? all[0] : default(T);
         }
 

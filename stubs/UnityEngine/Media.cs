@@ -52,7 +52,6 @@ namespace UnityEngine
     public sealed class LineRenderer : Renderer
     {
         public Vector3[] positions = new Vector3[2];
-        public int positionCount { get { return positions.Length; } }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
         public Vector3 GetPosition(int index) { return positions[index]; }
     }
@@ -83,19 +82,16 @@ namespace UnityEngine
         public float duration { get { return 1f; } }
         public bool isPlaying { get { return playing && Time.time - startTime < duration; } }
         public void Play() { playing = true; startTime = Time.time; }
-        public void Stop() { playing = false; }
         internal override void OnBecameActive() { Play(); }
     }
 
     public sealed class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
-        public float length { get { return frequency == 0 ? 0f : (float)samples / frequency; } }
+        public float length { get; private set; }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 

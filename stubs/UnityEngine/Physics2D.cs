@@ -68,7 +68,7 @@ namespace UnityEngine
             }
         }
 
-        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+        public Rigidbody2D attachedRigidbody { get { return gameObject.GetComponentInParent<Rigidbody2D>(); } }
 
         public bool OverlapPoint(Vector2 point)
         {

@@ -9,10 +9,9 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
     }
 
-    public enum KeyCode { None, Space, UpArrow, DownArrow, RightArrow, LeftArrow }
+    public enum KeyCode { Space, UpArrow, DownArrow, RightArrow, LeftArrow }
 
     public static class Input
     {
@@ -41,8 +40,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; internal set; } = 1920;
-        public static int height { get; internal set; } = 1080;
+        public static int width { get { return 1920; } }
+        public static int height { get { return 1080; } }
     }
 
     public static class Random
@@ -62,8 +61,8 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { EngineHost.LogWriter?.WriteLine(message); }
-        public static void LogError(object message) { EngineHost.LogWriter?.WriteLine("Error: " + message); }
+        public static void Log(object message) { }
+        public static void LogError(object message) { }
     }
 
     public static class Application

@@ -13,13 +13,7 @@ namespace UnityEngine
         Vector3 localScl = Vector3.one;
         float localAngle;
 
-        public Transform parent
-        {
-            get { return parentTransform; }
-            set { SetParent(value, true); }
-        }
-
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

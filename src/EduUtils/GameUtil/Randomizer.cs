@@ -17,15 +17,8 @@ namespace EduUtils.GameUtil
         /// draw is independent.
         /// </summary>
         public Randomizer(int min, int max, bool allowRepeats)
+            : this(allowRepeats ? (RandomizerRules)new RandomizerRules.Independent() : new RandomizerRules.NoRepeat())
         {
-            if (allowRepeats)
-            {
-                randomRule = new RandomizerRules.Independent();
-            }
-            else
-            {
-                randomRule = new RandomizerRules.NoRepeat();
-            }
             randomRule.Init(min, max, allowRepeats);
         }
 

@@ -5,45 +5,36 @@ namespace EduUtils.Sound
 {
     public class AudibleSound
     {
-        private bool looping;
+        /// <summary>
+        /// The AudioSource playing it; null when the clip is missing.
+        /// </summary>
+        private readonly AudioSource source;
 
         public SoundClip Sound { get; private set; }
-
-        /// <summary>
-        /// The AudioSource playing it; null once the source is given to another sound, or when
-        /// the clip is missing.
-        /// </summary>
-        internal AudioSource Source { get; set; }
 
         internal AudibleSound(SoundClip sound, AudioSource source)
         {
             Sound = sound;
-            Source = source;
+            this.source = source;
         }
 
         public bool loop
         {
-            get { return looping; }
+            get { return source != null && source.loop; }
             set
             {
-                looping = value;
-                if (Source != null)
+                if (source != null)
                 {
-                    Source.loop = value;
+                    source.loop = value;
                 }
             }
         }
 
-        internal bool IsPlaying
-        {
-            get { return Source != null && Source.isPlaying; }
-        }
-
         public void Stop()
         {
-            if (Source != null)
+            if (source != null)
             {
-                Source.Stop();
+                source.Stop();
             }
         }
     }

@@ -1,4 +1,4 @@
-// Plays SoundClips through AudioSource components on a "SoundManager" GameObject. Each clip
+// Plays SoundClips, each through its own AudioSource on a "SoundManager" GameObject. Each clip
 // belongs to a layer whose volume its sounds take.
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,7 +11,6 @@ namespace EduUtils.Sound
 
         private GameObject host;
         private readonly Dictionary<string, SoundLayer> layers = new Dictionary<string, SoundLayer>();
-        private readonly List<AudibleSound> sounds = new List<AudibleSound>();
 
         /// <summary>
         /// Stops every sound and drops the instance; the next getInstance makes a new one.
@@ -51,7 +50,7 @@ namespace EduUtils.Sound
             SoundLayer layer;
             if (!layers.TryGetValue(name, out layer))
             {
-                layer = new SoundLayer(this);
+                layer = new SoundLayer();
                 layers.Add(name, layer);
             }
             return layer;
@@ -63,57 +62,27 @@ namespace EduUtils.Sound
             {
                 return new AudibleSound(clip, null);
             }
-            AudioSource source = freeSource();
+            if (host == null)
+            {
+                host = new GameObject("SoundManager");
+            }
+            AudioSource source = host.AddComponent<AudioSource>();
             source.clip = clip.Clip;
-            source.loop = false;
             source.volume = clip.Layer.Volume;
             source.Play();
-            AudibleSound sound = new AudibleSound(clip, source);
-            sounds.Add(sound);
-            return sound;
+            return new AudibleSound(clip, source);
         }
 
         public void StopAll()
         {
-            foreach (AudibleSound sound in sounds)
-            {
-                sound.Stop();
-            }
-        }
-
-        internal void applyVolume(SoundLayer layer)
-        {
-            foreach (AudibleSound sound in sounds)
-            {
-                if (sound.Sound.Layer == layer && sound.Source != null)
-                {
-                    sound.Source.volume = layer.Volume;
-                }
-            }
-        }
-
-        /// <summary>
-        /// A source no sound is playing on, taken from its finished sound, or a new one.
-        /// </summary>
-        private AudioSource freeSource()
-        {
             if (host == null)
             {
-                host = new GameObject("SoundManager");
-                sounds.Clear();
+                return;
             }
-            for (int i = 0; i < sounds.Count; i++)
+            foreach (AudioSource source in host.GetComponents<AudioSource>())
             {
-                AudibleSound finished = sounds[i];
-                if (finished.Source != null && !finished.IsPlaying)
-                {
-                    AudioSource source = finished.Source;
-                    finished.Source = null;
-                    sounds.RemoveAt(i);
-                    return source;
-                }
+                source.Stop();
             }
-            return host.AddComponent<AudioSource>();
         }
     }
 }
