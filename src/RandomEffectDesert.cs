@@ -35,8 +35,6 @@ public class RandomEffectDesert : MonoBehaviour
         // completes.
         if (showingEffect)
             return;
-        // lastTime is set only in Awake, so each new interval is measured from scene start rather
-        // than from the previous effect.
         if(Time.time > lastTime + timeRandom.randomRule.getLastBlock())
         {
             //do random effect
@@ -55,6 +53,7 @@ public class RandomEffectDesert : MonoBehaviour
     {
         // Drawing a new interval here is what getLastBlock returns on the next check.
         timeRandom.getRandom();
+        lastTime = Time.time;
         showingEffect = false;
     }
 }

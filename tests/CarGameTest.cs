@@ -17,6 +17,7 @@ public class CarGameTest : GameTest
         taxi = Obj("taxi", new Vector3(laneX[1], -3, 0)).transform;
         BoxCollider2D box = taxi.gameObject.AddComponent<BoxCollider2D>();
         box.isTrigger = true;
+        taxi.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         box.size = new Vector2(1.5f, 2.5f);
         taxi.gameObject.AddComponent<TaxiHitBox>().mainReference = game;
         game.taxi = taxi.gameObject;

@@ -111,7 +111,10 @@ public class DesertRunnerTest : GameTest
         float start = Time.time;
         Assert.True(RunUntil(() => !fx.showingEffect, 7));
         Assert.Equal(6f, Time.time - start, 1);
+        start = Time.time;
         Frame();
-        Assert.True(fx.showingEffect);
+        Assert.False(fx.showingEffect);
+        Assert.True(RunUntil(() => fx.showingEffect, 11));
+        Assert.InRange(Time.time - start, 5f, 10.05f);
     }
 }

@@ -17,6 +17,7 @@ public class FeatherFallTest : GameTest
         game.aiurel = Obj("aiurel", new Vector3(0, -4, 0));
         catcher = game.aiurel.transform;
         game.aiurel.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1);
+        game.aiurel.AddComponent<Rigidbody2D>().isKinematic = true;
         var hitBox = game.aiurel.AddComponent<AiurelHitBoxAndAnimControler>();
         hitBox.mainReference = game;
         hitBox.animator = game.animator = game.aiurel.AddComponent<Animator>();

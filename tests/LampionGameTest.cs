@@ -13,6 +13,7 @@ public class LampionGameTest : GameTest
         lamp = Sequence("lampion", 5);
         lamp.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         lamp.gameObject.AddComponent<LampionHitBox>();
+        lamp.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         game.lampion = lamp.gameObject;
         game.bar = Obj("bar", new Vector3(0, -4, 0)).transform;
         game.poofEffect = Obj("poof", default, Prefabs);

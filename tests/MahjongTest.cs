@@ -59,6 +59,8 @@ public class MahjongTest : GameTest
         Assert.NotEqual(Picture(Piece(0)), Picture(Piece(2)));
         Assert.Equal(Piece(0).character.CurrentChildIndex ^ 1, Piece(1).character.CurrentChildIndex);
         Assert.False(Piece(0).myCollider.enabled);
+        EngineHost.Frame();
+        Assert.Contains(Object.FindObjectsOfType<AudioSource>(), s => s.loop && s.isPlaying);
         MatchAPair();
         Assert.False(Piece(2).gameObject.activeSelf || Piece(3).gameObject.activeSelf);
         Assert.True(Piece(0).myCollider.enabled);

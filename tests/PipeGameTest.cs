@@ -38,8 +38,8 @@ public class PipeGameTest : GameTest
         game.fullSprites = new Sprite[3];
         for (int s = 0; s < 3; s++)
         {
-            game.emptySprites[s] = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
-            game.fullSprites[s] = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero);
+            game.emptySprites[s] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+            game.fullSprites[s] = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
         }
         GameObject hearts = Obj("hearts");
         hearts.SetActive(false);

@@ -13,6 +13,7 @@ public class PopcornCatcherTest : GameTest
         game = Obj("SCRIPT").AddComponent<PopcornCatcher>();
         GameObject me = Obj("aiurel", new Vector3(0, -4, 0));
         me.AddComponent<BoxCollider2D>().isTrigger = true;
+        me.AddComponent<Rigidbody2D>().isKinematic = true;
         catcher = me.AddComponent<AiurelAnimControler>();
         catcher.mainReference = game;
         game.aiurel = catcher.animator = me.AddComponent<Animator>();

@@ -13,6 +13,7 @@ public class bananaSwimmTest : GameTest
         game = Obj("SCRIPT").AddComponent<bananaSwimm>();
         me = Obj("aiurel", new Vector3(-6, 0, 0)).transform;
         me.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+        me.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
         me.gameObject.AddComponent<BananaCollision>().reference = game;
         game.aiurel = me.gameObject;
         game.bar = Obj("bar", new Vector3(0, -4, 0)).transform;

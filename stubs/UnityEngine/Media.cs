@@ -19,6 +19,8 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
+            if (rect.x < 0 || rect.y < 0 || rect.x + rect.width > texture.width || rect.y + rect.height > texture.height)
+                throw new ArgumentException("Could not create sprite: the rect lies outside the texture.");
             return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit };
         }
     }

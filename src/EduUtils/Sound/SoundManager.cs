@@ -13,19 +13,12 @@ namespace EduUtils.Sound
         private readonly Dictionary<string, SoundLayer> layers = new Dictionary<string, SoundLayer>();
 
         /// <summary>
-        /// Stops every sound and drops the instance; the next getInstance makes a new one.
+        /// Drops the instance, so the next getInstance makes a new one with new layers; sounds
+        /// already playing go on until their scene ends.
         /// </summary>
         public static void reset()
         {
-            if (instance != null)
-            {
-                instance.StopAll();
-                if (instance.host != null)
-                {
-                    Object.Destroy(instance.host);
-                }
-                instance = null;
-            }
+            instance = null;
         }
 
         public static SoundManager getInstance()
