@@ -43,28 +43,50 @@ public class AiurelCartTest : GameTest
         game.jumpForce = 500;
     }
 
-    /// <summary>A rail under the wheels from x -3 to railEnd; the cart falls with the given gravity.</summary>
-    void Begin(float gravity, float railEnd)
+    /// <summary>A rail from x from to x to, its top at the wheels' bottom.</summary>
+    void Rail(float from, float to)
     {
-        GameObject rail = Obj("rail", new Vector3((railEnd - 3) / 2, -0.7f, 0), game.railHolder);
-        rail.AddComponent<BoxCollider2D>().size = new Vector2(railEnd + 3, 0.2f);
-        body.gravityScale = gravity;
+        GameObject rail = Obj("rail", new Vector3((from + to) / 2, -0.75f, 0), game.railHolder);
+        rail.AddComponent<BoxCollider2D>().size = new Vector2(to - from, 0.2f);
+    }
+
+    void Begin()
+    {
         root.SetActive(true);
         Frame();
     }
 
     [Fact]
-    public void TheCartRunsOnTheRailsPopsEachBalloonItPassesAndWinsAtTheEnd()
+    public void TheCartRidesTheRailsPopsEachBalloonItPassesJumpsAGapAndWinsAtTheEnd()
     {
-        Begin(0, 380);
+        Rail(-3, 20);
+        Rail(24, 380);
+        Begin();
         Run(1);
         Assert.Equal(0f, body.position.x);
         game.countdownEvent.StringEvent("go");
         Run(3);
         Assert.Equal(12f, body.position.x, 1);
+        Assert.Equal(0f, body.position.y, 1);
         Assert.True(baloons[0] == null);
         Assert.Equal(-3f, game.bar.position.y, 3);
         Assert.Equal(body.position.x, Cam.transform.position.x, 3);
+        Assert.True(RunUntil(() => body.position.x >= 17.5f, 2));
+        KeyDown(KeyCode.Space);
+        Frame();
+        KeyUp(KeyCode.Space);
+        Assert.True(body.velocity.y > 9);
+        Assert.True(game.aiurelRef.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("jumping_up"));
+        Run(0.5f);
+        float vy = body.velocity.y;
+        MouseDown();
+        Frame();
+        MouseUp();
+        Assert.Equal(vy - 9.81f * 0.02f, body.velocity.y, 3);
+        game.aiurelRef.GetComponent<TweenCallbackHelper>().StringEvent("upDone");
+        Assert.True(RunUntil(() => body.position.x > 27, 3));
+        Assert.Equal(0f, body.position.y, 1);
+        Assert.Equal(0f, body.velocity.y);
         Assert.True(RunToEnd(92));
         Assert.Equal(1, Result);
         Assert.True(body.position.x >= 373.24f);
@@ -72,22 +94,13 @@ public class AiurelCartTest : GameTest
     }
 
     [Fact]
-    public void AClickJumpsOffTheRailSpaceInTheAirDoesNothingAndAFallLoses()
+    public void TheCartFallsIntoAGapWhereTheRailEndsAndLoses()
     {
-        Begin(1, 3);
+        Rail(-3, 3);
+        Begin();
         game.countdownEvent.StringEvent("go");
-        MouseDown();
-        Frame();
-        MouseUp();
-        Assert.True(body.velocity.y > 9);
-        Assert.True(game.aiurelRef.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("jumping_up"));
         Run(0.5f);
-        float vy = body.velocity.y;
-        KeyDown(KeyCode.Space);
-        Frame();
-        KeyUp(KeyCode.Space);
-        Assert.Equal(vy - 9.81f * 0.02f, body.velocity.y, 3);
-        game.aiurelRef.GetComponent<TweenCallbackHelper>().StringEvent("upDone");
+        Assert.Equal(0f, body.position.y, 1);
         Assert.True(RunToEnd(5));
         Assert.Equal(0, Result);
         Assert.True(body.position.y < -7.14f);
@@ -96,7 +109,8 @@ public class AiurelCartTest : GameTest
     [Fact]
     public void ReloadWaitsForTheCountdownThenPutsTheCartBackAndCountsDownAgain()
     {
-        Begin(0, 380);
+        Rail(-3, 380);
+        Begin();
         Click(game.reloadGame);
         Assert.Null(GameObject.Find("countdown(Clone)"));
         game.countdownEvent.StringEvent("go");

@@ -13,6 +13,7 @@ public class MainGarbagLifterTest : GameTest
         GameObject baloon = Obj("baloon", default, Prefabs), pop = Obj("pop", default, Prefabs);
         for (int i = 0; i < 8; i++) Obj("colour" + i, default, baloon);
         baloon.AddComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
+        baloon.AddComponent<Rigidbody2D>().gravityScale = -0.4f;
         baloon.AddComponent<HingeJoint2D>();
         pop.AddComponent<ParticleSystem>();
         baloon.AddComponent<Baloon>().effectPrefab = pop.AddComponent<ParticleSystemCleaner>();
@@ -24,11 +25,12 @@ public class MainGarbagLifterTest : GameTest
                 GameObject piece = Button("garbage" + g, new Vector3(-6 + 4 * g, -3, 0), level, 3);
                 for (int i = 0; i < 8; i++) Button("obiect", piece.transform.position, piece, 0.5f);
                 piece.AddComponent<ObjectSequence>();
-                piece.AddComponent<Rigidbody2D>().gravityScale = 0;
+                piece.AddComponent<Rigidbody2D>();
                 piece.AddComponent<LiftableGarbage>().BaloonPrefab = baloon;
             }
             return level;
         }).ToArray();
+        Obj("ground", new Vector3(0, -5, 0)).AddComponent<BoxCollider2D>().size = new Vector2(20, 1);
         game.resetBtn = Button("reset", new Vector3(8, -4, 0));
         BoxCollider2D collector = Button("collector", new Vector3(0, 4, 0)).GetComponent<BoxCollider2D>();
         collector.gameObject.AddComponent<CollisionCheck>();
@@ -39,12 +41,17 @@ public class MainGarbagLifterTest : GameTest
 
     LiftableGarbage[] Pieces() { return game.currentLevel.GetComponentsInChildren<LiftableGarbage>(); }
 
-    /// <summary>Ties a balloon to the piece and lets it rise into the collector.</summary>
+    /// <summary>Ties a balloon to the piece at each spot around its centre, as it moves.</summary>
+    static void Tie(LiftableGarbage piece, params Vector3[] spots)
+    {
+        foreach (Vector3 spot in spots) EngineHost.Click(piece.transform.position + spot);
+    }
+
+    /// <summary>Ties four balloons to the piece and lets them lift it into the collector.</summary>
     static void Lift(LiftableGarbage piece)
     {
-        EngineHost.Click(piece.transform.position + Vector3.one);
-        piece.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 5);
-        Assert.True(EngineHost.RunUntil(() => piece == null, 3));
+        Tie(piece, new Vector3(-1, 1), new Vector3(1, 1), new Vector3(-1, -1), new Vector3(1, -1));
+        Assert.True(EngineHost.RunUntil(() => piece == null, 5));
     }
 
     [Fact]
@@ -61,11 +68,27 @@ public class MainGarbagLifterTest : GameTest
     }
 
     [Fact]
+    public void OneBalloonCannotLiftAPieceAndWithBalloonsPoppedItFallsBackOntoTheGround()
+    {
+        LiftableGarbage piece = Pieces()[0];
+        Tie(piece, new Vector3(-1, 1));
+        EngineHost.Run(1);
+        Assert.Equal(-3f, piece.transform.position.y, 1);
+        Tie(piece, new Vector3(1, 1), new Vector3(-1, -1));
+        EngineHost.Run(1);
+        Assert.True(piece.transform.position.y > -2.9f);
+        Click(game.curBaloons[0]);
+        Click(game.curBaloons[0]);
+        Assert.True(EngineHost.RunUntil(() => piece.GetComponent<Rigidbody2D>().velocity.y == 0, 3));
+        Assert.Equal(-3f, piece.transform.position.y, 1);
+    }
+
+    [Fact]
     public void TwentyBalloonsAtMostAndPoppingOneFreesAPlace()
     {
-        Vector3 at = Pieces()[0].transform.position;
-        var spots = Enumerable.Range(0, 25).Where(i => i != 12).Select(i => at + new Vector3(i % 5 - 2, i / 5 - 2, 0) * 0.6f).ToList();
-        for (int i = 0; i < 21; i++) EngineHost.Click(spots[i]);
+        LiftableGarbage piece = Pieces()[0];
+        var spots = Enumerable.Range(0, 25).Where(i => i != 12).Select(i => new Vector3(i % 5 - 2, i / 5 - 2, 0) * 0.6f).ToArray();
+        Tie(piece, spots.Take(21).ToArray());
         Assert.Equal(20, game.countTheBaloons);
         Assert.Equal(20, Object.FindObjectsOfType<Baloon>().Length);
         GameObject popped = game.curBaloons[3];
@@ -74,7 +97,7 @@ public class MainGarbagLifterTest : GameTest
         Assert.Equal(19, game.countTheBaloons);
         Assert.DoesNotContain(popped, game.curBaloons);
         Assert.NotNull(GameObject.Find("pop(Clone)"));
-        EngineHost.Click(spots[20]);
+        Tie(piece, spots[20]);
         Assert.Equal(20, game.countTheBaloons);
     }
 

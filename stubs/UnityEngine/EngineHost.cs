@@ -245,7 +245,7 @@ namespace UnityEngine
 
         static void StepPhysics(float dt)
         {
-            foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>()) body.Step(dt);
+            Rigidbody2D.StepAll(dt);
             Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToArray();
             Bounds[] bounds = colliders.Select(c => c.bounds).ToArray();
             var now = new HashSet<(int, int)>();

@@ -1,7 +1,11 @@
 // Stand-in for the Unity engine's 2D physics, kept plain: bodies move by velocity and gravity,
-// colliders are world-aligned boxes, triggers are reported when two colliders begin to overlap.
-// No collision response and no joints are simulated.
+// bodies joined by hinges move as one, a body's solid colliders come to rest on top of solid
+// colliders that have no body, colliders are world-aligned boxes, and triggers are reported when
+// two colliders, one of them with a body, begin to overlap. No rotation, friction, bounce or
+// collision between two bodies is simulated.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -35,11 +39,62 @@ namespace UnityEngine
             velocity += force / mass * (mode == ForceMode2D.Force ? FixedStep : 1f);
         }
 
-        internal void Step(float dt)
+        /// <summary>How far a resting collider sinks into the one under it, so that the two touch.</summary>
+        const float Slop = 0.005f;
+
+        /// <summary>
+        /// Moves the non-kinematic bodies one step. Bodies joined by hinges, directly or through
+        /// others, share one velocity from their momentum and their weight. A group coming down
+        /// stops on top of a solid collider that has no body, under any of its solid colliders.
+        /// </summary>
+        internal static void StepAll(float dt)
         {
-            if (isKinematic) return;
-            velocity += new Vector2(0, -9.81f * gravityScale * dt);
-            position += velocity * dt;
+            var groups = Object.FindObjectsOfType<Rigidbody2D>().Where(b => !b.isKinematic).ToDictionary(b => b, b => new List<Rigidbody2D> { b });
+            foreach (HingeJoint2D joint in Object.FindObjectsOfType<HingeJoint2D>())
+            {
+                Rigidbody2D a = joint.GetComponent<Rigidbody2D>(), b = joint.connectedBody;
+                if (!joint.enabled || a == null || b == null || !groups.ContainsKey(a) || !groups.ContainsKey(b) || groups[a] == groups[b]) continue;
+                List<Rigidbody2D> joined = groups[b];
+                groups[a].AddRange(joined);
+                foreach (Rigidbody2D m in joined) groups[m] = groups[a];
+            }
+            Collider2D[] solid = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && !c.isTrigger).ToArray();
+            Bounds[] ground = solid.Where(c => c.attachedRigidbody == null).Select(c => c.bounds).ToArray();
+            foreach (List<Rigidbody2D> group in groups.Values.Distinct())
+            {
+                Vector2 momentum = Vector2.zero;
+                float mass = 0f, weight = 0f;
+                foreach (Rigidbody2D b in group)
+                {
+                    momentum += b.velocity * b.mass;
+                    mass += b.mass;
+                    weight += b.mass * b.gravityScale;
+                }
+                Vector2 v = (momentum + new Vector2(0, -9.81f * weight * dt)) / mass;
+                Vector2 move = v * dt;
+                float lift = 0f;
+                if (move.y < 0)
+                    foreach (Collider2D c in solid.Where(c => group.Contains(c.attachedRigidbody)))
+                    {
+                        Bounds from = c.bounds;
+                        foreach (Bounds g in ground)
+                        {
+                            float top = g.max.y - Slop;
+                            if (from.min.x + move.x < g.max.x && from.max.x + move.x > g.min.x && from.min.y >= top - Slop && from.min.y + move.y < top)
+                                lift = Math.Max(lift, top - from.min.y - move.y);
+                        }
+                    }
+                if (lift > 0f)
+                {
+                    move.y += lift;
+                    v.y = 0f;
+                }
+                foreach (Rigidbody2D b in group)
+                {
+                    b.velocity = v;
+                    b.position += move;
+                }
+            }
         }
     }
 
