@@ -32,7 +32,7 @@ public class AiurelCartTest : GameTest
         game.baloonHolder = Obj("baloons");
         for (int i = 0; i < 4; i++)
         {
-            baloons[i] = Obj("baloon" + i, new Vector3(10 + 90 * i, 0, 0), game.baloonHolder);
+            baloons[i] = Obj("baloon" + i, new Vector3(10 + 90 * i, i == 1 ? -0.3f : 0, 0), game.baloonHolder);
             baloons[i].AddComponent<BoxCollider2D>().isTrigger = true;
             baloons[i].AddComponent<ColliderEventSystem>();
         }
