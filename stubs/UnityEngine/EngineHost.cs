@@ -257,8 +257,7 @@ namespace UnityEngine
                     if (!a.isTrigger && !b.isTrigger) continue;
                     Bounds ba = bounds[i], bb = bounds[j];
                     if (ba.min.x > bb.max.x || ba.max.x < bb.min.x || ba.min.y > bb.max.y || ba.max.y < bb.min.y) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if (ra == rb) continue;
+                    if (a.attachedRigidbody == b.attachedRigidbody) continue;
                     var key = a.GetInstanceID() < b.GetInstanceID() ? (a.GetInstanceID(), b.GetInstanceID()) : (b.GetInstanceID(), a.GetInstanceID());
                     now.Add(key);
                     if (!touching.Contains(key)) entered.Add((a, b));
