@@ -88,8 +88,9 @@ public class AiurelCart : EduUtils.Interface.MainGameScript
             
             dead = true;
             body.isKinematic = true;
-            // This is an all-zero quaternion rather than Quaternion.identity.
-            body.transform.rotation = new Quaternion(0, 0, 0, 0);
+            // A kinematic body keeps moving at its velocity, so the cart is stopped here.
+            body.velocity = Vector2.zero;
+            body.transform.rotation = Quaternion.identity;
             cart.transform.position = cartInitPos;
             bar.position = new Vector3(bar.position.x, progressBarInitialY, 0.0f);
             Camera.main.transform.position = new Vector3(cart.transform.position.x + cameraOffset, Camera.main.transform.position.y, Camera.main.transform.position.z);

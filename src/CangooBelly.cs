@@ -182,9 +182,10 @@ public class CangooBelly : EduUtils.Interface.MainGameScript
             target.GetComponent<MouseEventSystem>().MouseEvent -= checkHit;
             target.GetComponent<ObjectSequence>().CurrentChildIndex = 1;
             splashNr = splashRand.getRandom();
-            // Only the latest splash is held in the splash field; an earlier one is orphaned
-            // unless its own timer removes it.
+            // Only the latest splash is held in the splash field; each splash is a child of its
+            // character, so it goes with that character at the latest.
             splash = Instantiate(allSplash[splashNr]);
+            splash.transform.SetParent(target.transform, true);
 
             splash.transform.position = new Vector3(target.transform.position.x, target.transform.position.y +0.7f, 0);
 
@@ -237,7 +238,6 @@ public class CangooBelly : EduUtils.Interface.MainGameScript
     {
 
         Destroy(target);
-        Destroy(splash);
     }
 
     // Update is called once per frame

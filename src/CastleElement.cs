@@ -73,7 +73,7 @@ public class CastleElement : MonoBehaviour
             if (type == ElementType.DOME || type == ElementType.FLAT_TRIANGLE)
             {
                 GridPoint pos = grid.getPositionOfDirectChild(this.gameObject);
-                if (pos.y > 0 && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().type == type)
+                if (pos.y > 0 && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().type == type && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().elementGroupID == elementGroupID)
                 {
                     grid[pos.x][pos.y - 1].GetComponent<CastleElement>().filled = true;
                     this.sRenderer.sprite = null;
@@ -87,7 +87,7 @@ public class CastleElement : MonoBehaviour
             if (type == ElementType.RECT_DOUBLE)
             {
                 GridPoint pos = grid.getPositionOfDirectChild(this.gameObject);
-                if (pos.y > 0 && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().type == type)
+                if (pos.y > 0 && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().type == type && grid[pos.x][pos.y - 1].GetComponent<CastleElement>().elementGroupID == elementGroupID)
                 {
                     grid[pos.x][pos.y - 1].GetComponent<CastleElement>().filled = true;
                     grid[pos.x][pos.y - 1].GetComponent<CastleElement>().overrideTypeSwitch = true;

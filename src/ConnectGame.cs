@@ -723,6 +723,9 @@ public class ConnectGame:MainGameScript {
 
     void badEffect()
     {
+        // A full grid and a line from the same last drop both schedule this; the first one
+        // cancels the other, so the loss is reported once.
+        CancelInvoke("badEffect");
 
         for (int a = 0; a < winCandies.Count; a++)
         {

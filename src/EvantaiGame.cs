@@ -43,7 +43,8 @@ public class EvantaiGame : MainGameScript
     /// </summary>
     private bool canClickOnBif = false;
     /// <summary>
-    /// isOut is shared by all four panels, and nowOpen holds the button whose panel is open.
+    /// isOut is shared by all four panels, and nowOpen holds the button whose panel is open or
+    /// sliding back.
     /// </summary>
     private bool isOut = false;
 
@@ -139,9 +140,9 @@ public class EvantaiGame : MainGameScript
     {
         if(type == MouseEventType.DOWN && canClick)
         {
-            // The open branch needs no panel open; the close branch needs this button's own panel
-            // open. Clicks on any other button while a panel is open are ignored.
-            if (!isOut&&!nowOpen.Contains(target))
+            // The open branch needs no panel open or sliding back; the close branch needs this
+            // button's own panel open. Clicks on any other button meanwhile are ignored.
+            if (!isOut && nowOpen.Count == 0)
             {
                 target.transform.DOMove(new Vector3(target.transform.position.x+2.6f, target.transform.position.y, 0), 0.2f);
                 cadru.transform.DOMove(new Vector3(cadru.transform.position.x + 2.6f, cadru.transform.position.y, 0), 0.2f);
@@ -163,8 +164,8 @@ public class EvantaiGame : MainGameScript
                 cadru.transform.DOMove(new Vector3(cadru.transform.position.x - 2.6f, cadru.transform.position.y, 0), 0.2f);
                 for (int i = 0; i < colorSmall.Length; i++)
                 {
-                    // nowOpen is cleared only when these tweens finish, once per item. Reopening
-                    // during the 0.2 s slide is refused because the list still holds this button.
+                    // nowOpen is cleared only when these tweens finish, once per item. Opening
+                    // any panel during the 0.2 s slide is refused as the list still holds this one.
                     colorSmall[i].transform.DOMove(new Vector3(colorSmall[i].transform.position.x-2.6f, colorSmall[i].transform.position.y, 0), 0.2f).OnComplete(back);
                 }
                 isOut = false;
@@ -184,7 +185,7 @@ public class EvantaiGame : MainGameScript
     {
         if (type == MouseEventType.DOWN && canClick)
         {
-            if (!isOut && !nowOpen.Contains(target))
+            if (!isOut && nowOpen.Count == 0)
             {
                 target.transform.DOMove(new Vector3(target.transform.position.x + 2.6f, target.transform.position.y, 0), 0.2f);
                 cadru.transform.DOMove(new Vector3(cadru.transform.position.x + 2.6f, cadru.transform.position.y, 0), 0.2f);
@@ -224,7 +225,7 @@ public class EvantaiGame : MainGameScript
     {
         if (type == MouseEventType.DOWN && canClick)
         {
-            if (!isOut && !nowOpen.Contains(target))
+            if (!isOut && nowOpen.Count == 0)
             {
                 target.transform.DOMove(new Vector3(target.transform.position.x + 2.6f, target.transform.position.y, 0), 0.2f);
                 cadru.transform.DOMove(new Vector3(cadru.transform.position.x + 2.6f, cadru.transform.position.y, 0), 0.2f);
@@ -264,7 +265,7 @@ public class EvantaiGame : MainGameScript
     {
         if (type == MouseEventType.DOWN && canClick)
         {
-            if (!isOut && !nowOpen.Contains(target))
+            if (!isOut && nowOpen.Count == 0)
             {
                 target.transform.DOMove(new Vector3(target.transform.position.x + 2.6f, target.transform.position.y, 0), 0.2f);
                 cadru.transform.DOMove(new Vector3(cadru.transform.position.x + 2.6f, cadru.transform.position.y, 0), 0.2f);

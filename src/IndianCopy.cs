@@ -114,9 +114,8 @@ public class IndianCopy : MainGameScript
             var ok = false;
             for (var i = 0; i < 4; i++)
             {
-                // A slot still hidden keeps whatever index its ObjectSequence has, so it can match
-                // or differ by chance.
-                if (Indian[i].GetComponent<ObjectSequence>().CurrentChildIndex != Aiurel[i].GetComponent<ObjectSequence>().CurrentChildIndex)
+                // A slot still hidden has no piece picked, so it differs.
+                if (!Aiurel[i].activeSelf || Indian[i].GetComponent<ObjectSequence>().CurrentChildIndex != Aiurel[i].GetComponent<ObjectSequence>().CurrentChildIndex)
                 {
                     ok = true;
                 }

@@ -106,8 +106,6 @@ public class LampionGame : MainGameScript
             if (lampion.GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChildIndex > 0)
             {
                 lampion.GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChildIndex -= 1;
-                sManager.Play(goodFXClip);
-                Destroy(other);
             }
             sManager.Play(goodFXClip);
 

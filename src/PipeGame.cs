@@ -83,8 +83,7 @@ using EduUtils.Events;
                     startingPipe.inputIndex = 0;
                 }
                 List<Pipe> connectedPipes = getConnectedPipes(startingPipe);
-                // Always true, since the list holds at least the start pipe; sprites are
-                // recoloured only when the start end connects.
+                // Always true, since the list holds at least the start pipe.
                 if (connectedPipes.Count > 0) {
                     foreach (ObjectSequence pipeParent in allPipeParents)
                     {
@@ -107,6 +106,11 @@ using EduUtils.Events;
                         gameEnded = true;
                     } 
                 }
+            } else
+            {
+                // The start end is turned away, so no pipe holds water.
+                foreach (ObjectSequence pipeParent in allPipeParents)
+                    pipeParent.CurrentChild.GetComponent<SpriteRenderer>().sprite = emptySprites[pipeParent.CurrentChildIndex];
             }
         }
 
@@ -134,10 +138,11 @@ using EduUtils.Events;
             }
             Pipe t = firstPipe;
             // Walks the chain from the start pipe, each step taking the first other pipe touching
-            // the current output end; a loop of pipes that touch in a circle would keep this walk
-            // going forever.
+            // the current output end; a pipe left behind is dropped from allPipes, so a loop of
+            // pipes that touch in a circle ends the walk.
             while (getConnectedPipe(t, allPipes) != null)
             {
+                allPipes.Remove(t);
                 t = getConnectedPipe(t, allPipes);
                 connectedPipes.Add(t);
             }

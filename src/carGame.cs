@@ -91,6 +91,10 @@ public class CarGame : MainGameScript
         effect.transform.position = new Vector3(taxi.transform.position.x, taxi.transform.position.y+3.6f, 0);
         other.GetComponent<BoxCollider2D>().enabled = false;
         other.SetActive(false);
+        // The road and the taxi's hit box stop, so nothing else can end the game.
+        isDead = true;
+        toMove.transform.DOKill();
+        taxi.GetComponent<BoxCollider2D>().enabled = false;
         Debug.Log("end game bad");
         sManager.Play(badFXClip);
         // die(0) is delayed by the clip length so the crash sound finishes first.

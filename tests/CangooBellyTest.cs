@@ -56,6 +56,27 @@ public class CangooBellyTest : GameTest
         Assert.Equal(2, Lives(game.lifeHUD));
     }
 
+    static Transform[] Splashes() => UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name.StartsWith("splash")).ToArray();
+
+    [Fact]
+    public void TwoCharactersTappedTogetherEachKeepTheirOwnSplashUntilTheyGo()
+    {
+        for (int i = 0; i < 11; i++) TapRisen("aiurel");
+        // From 11 taps on, one rises each second and stays a second: catch one going down while
+        // the next has risen.
+        GameObject down = null, up = null;
+        Assert.True(EngineHost.RunUntil(() => (up = Shown("aiurel", Risen)) != null && (down = Shown("aiurel", g => g != up
+            && g.GetComponent<ObjectSequence>().CurrentChildIndex == 0 && g.GetComponent<EduUtils.Events.MouseEventSystem>() != null
+            && !Risen(g) && g.transform.position.x != up.transform.position.x)) != null, 60f));
+        Click(down);
+        Click(up);
+        Assert.Equal(13, game.counter);
+        Assert.True(EngineHost.RunUntil(() => down == null, 1f));
+        Assert.Equal(up.transform.position.x, Assert.Single(Splashes()).position.x);
+        Assert.True(EngineHost.RunUntil(() => up == null, 2f));
+        Assert.Empty(Splashes());
+    }
+
     [Fact]
     public void KangooTapsCostLivesTheLastLosesAndRisingOrTappedOnesAreRefused()
     {

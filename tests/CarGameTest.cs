@@ -66,16 +66,20 @@ public class CarGameTest : GameTest
     }
 
     [Fact]
-    public void TouchingAnObstacleLosesOnceTheCrashSoundEnds()
+    public void TouchingAnObstacleStopsTheRoadAndLosesOnceTheCrashSoundEnds()
     {
-        Begin((1, 5));
-        GameObject obstacle = game.obstacles[0];
-        Assert.True(EngineHost.RunUntil(() => !obstacle.activeSelf, 10));
+        Begin((1, 5), (1, 7));
+        Assert.True(EngineHost.RunUntil(() => game.obstacles.Any(o => !o.activeSelf), 10));
         Assert.NotNull(GameObject.Find("bang(Clone)"));
+        float road = game.toMove.transform.position.y;
         EngineHost.Run(0.9f);
         Assert.Null(Result);
         Assert.True(RunToEnd(0.2f));
         Assert.Equal(0, Result);
+        EngineHost.Run(5);
+        Assert.Equal(1, Ends);
+        Assert.Single(game.obstacles, o => !o.activeSelf);
+        Assert.Equal(road, game.toMove.transform.position.y);
     }
 
     [Fact]

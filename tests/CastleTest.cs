@@ -15,7 +15,9 @@ public class CastleTest : GameTest
         script.SetActive(false);
         manager = script.AddComponent<CastleLevelManager>();
         ObjectSequence big = Sequence("bigShape", 8, default, Prefabs);
-        manager.levels = new[] { Level(big, "771", "440"), Level(big, "166", "888") };
+        manager.levels = new[] { Level(big, "771", "440"), Level(big, "6666", "7777", "888") };
+        // Two domes and two double rectangles side by side, each pair its own group.
+        for (int i = 0; i < 8; i++) manager.levels[1].elements[i].elementGroupID = i % 4 / 2;
         fx.AddComponent<ParticleSystem>();
         manager.goodEffect = fx.AddComponent<ParticleSystemCleaner>();
         manager.bg = manager.popFX = manager.goodFX = manager.badFX = manager.restartFX = Clip();
@@ -84,7 +86,7 @@ public class CastleTest : GameTest
         Assert.Equal(3, FillGrid());
         EngineHost.Run(1.1f);
         Assert.Equal(1, manager.currentLevelIndex);
-        Assert.Equal(3, FillGrid());
+        Assert.Equal(5, FillGrid());
         Assert.True(RunToEnd(1.5f));
         Assert.Equal(1, Result);
     }

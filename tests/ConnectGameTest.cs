@@ -69,9 +69,9 @@ public class ConnectGameTest : GameTest
     }
 
     [Fact]
-    public void AFullColumnRefusesTheDropAndAFullGridLoses()
+    public void AFullColumnRefusesTheDropAndAFullGridLosesOnceThoughItsLastDropMakesALine()
     {
-        UnityEngine.Random.InitState(5);
+        UnityEngine.Random.InitState(32);
         bool refused = false;
         while (Result == null && Heights().Sum() < 30)
         {
@@ -90,5 +90,7 @@ public class ConnectGameTest : GameTest
         Assert.Equal(new[] { 5, 5, 5, 5, 5, 5 }, Heights());
         Assert.True(RunToEnd(3f));
         Assert.Equal(0, Result);
+        EngineHost.Run(2f);
+        Assert.Equal(1, Ends);
     }
 }

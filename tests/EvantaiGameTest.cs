@@ -73,5 +73,13 @@ public class EvantaiGameTest : GameTest
         Toggle(2);
         Assert.Equal(-5.4f, X(game.buttons[2]), 3);
         Assert.False(game.buttons[1].GetComponent<BoxCollider2D>().enabled);
+        Click(game.buttons[2]);
+        Click(game.buttons[3]);
+        EngineHost.Run(0.3f);
+        Assert.Equal(-8f, X(game.buttons[3]), 3);
+        Toggle(3);
+        Toggle(3);
+        Assert.Equal(-8f, X(game.buttons[3]), 3);
+        Assert.Equal(0f, X(game.cadru), 3);
     }
 }

@@ -13,6 +13,8 @@ using Xunit;
 public abstract class GameTest : IDisposable
 {
     protected int? Result;
+    /// <summary>How many times die has handed over a result.</summary>
+    protected int Ends;
     protected readonly Camera Cam;
     /// <summary>Inactive holder for prefabs, kept out of play as Unity keeps prefabs out of the scene.</summary>
     protected readonly GameObject Prefabs;
@@ -29,7 +31,7 @@ public abstract class GameTest : IDisposable
         Prefabs.SetActive(false);
     }
 
-    void OnGameEnded(MainGameScript game, int result) { if (Result == null) Result = result; }
+    void OnGameEnded(MainGameScript game, int result) { Ends++; if (Result == null) Result = result; }
 
     public virtual void Dispose()
     {

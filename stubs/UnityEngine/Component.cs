@@ -43,6 +43,8 @@ namespace UnityEngine
 
         public void CancelInvoke() { Scene.invokes.RemoveAll(i => ReferenceEquals(i.target, this)); }
 
+        public void CancelInvoke(string methodName) { Scene.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName); }
+
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -1,8 +1,8 @@
-// Stand-in for the Unity engine's 2D physics, kept plain: bodies move by velocity and gravity,
-// bodies joined by hinges move as one, a body's solid colliders come to rest on top of solid
-// colliders that have no body, colliders are world-aligned boxes, and triggers are reported when
-// two colliders, one of them with a body, begin to overlap. No rotation, friction, bounce or
-// collision between two bodies is simulated.
+// Stand-in for the Unity engine's 2D physics, kept plain: bodies move by velocity and gravity (a
+// kinematic one by its velocity alone), bodies joined by hinges move as one, a body's solid
+// colliders come to rest on top of solid colliders that have no body, colliders are world-aligned
+// boxes, and triggers are reported when two colliders, one of them with a body, begin to overlap.
+// No rotation, friction, bounce or collision between two bodies is simulated.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -43,12 +43,14 @@ namespace UnityEngine
         const float Slop = 0.005f;
 
         /// <summary>
-        /// Moves the non-kinematic bodies one step. Bodies joined by hinges, directly or through
-        /// others, share one velocity from their momentum and their weight. A group coming down
-        /// stops on top of a solid collider that has no body, under any of its solid colliders.
+        /// Moves the kinematic bodies by their velocity, then the others one step. Bodies joined by
+        /// hinges, directly or through others, share one velocity from their momentum and their
+        /// weight. A group coming down stops on top of a solid collider that has no body, under any
+        /// of its solid colliders.
         /// </summary>
         internal static void StepAll(float dt)
         {
+            foreach (Rigidbody2D k in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.isKinematic)) k.position += k.velocity * dt;
             var groups = Object.FindObjectsOfType<Rigidbody2D>().Where(b => !b.isKinematic).ToDictionary(b => b, b => new List<Rigidbody2D> { b });
             foreach (HingeJoint2D joint in Object.FindObjectsOfType<HingeJoint2D>())
             {
