@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using EduUtils.Events;
 using EduUtils.Visual;
 using UnityEngine;
 using Xunit;
@@ -66,7 +67,7 @@ public class CangooBellyTest : GameTest
         // the next has risen.
         GameObject down = null, up = null;
         Assert.True(EngineHost.RunUntil(() => (up = Shown("aiurel", Risen)) != null && (down = Shown("aiurel", g => g != up
-            && g.GetComponent<ObjectSequence>().CurrentChildIndex == 0 && g.GetComponent<EduUtils.Events.MouseEventSystem>() != null
+            && g.GetComponent<ObjectSequence>().CurrentChildIndex == 0 && g.GetComponent<MouseEventSystem>() != null
             && !Risen(g) && g.transform.position.x != up.transform.position.x)) != null, 60f));
         Click(down);
         Click(up);
