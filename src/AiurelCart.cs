@@ -122,7 +122,7 @@ public class AiurelCart : EduUtils.Interface.MainGameScript
         bar.position = new Vector3(bar.position.x, newYpos, 0.0f);
     }
 
-    void doneCountDown(string argumeny)
+    void doneCountDown(string eventName)
     {
         canClickOnReload = true;
         dead = false;

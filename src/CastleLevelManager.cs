@@ -78,8 +78,8 @@ public class CastleLevelManager : MainGameScript
     }
 
     void levelDone() {
-        ParticleSystemCleaner goodFX = GameObject.Instantiate(goodEffect);
-        goodFX.ParticleSystemDone += goodEffectDone;
+        ParticleSystemCleaner effect = GameObject.Instantiate(goodEffect);
+        effect.ParticleSystemDone += goodEffectDone;
     }
 
     /// <summary>

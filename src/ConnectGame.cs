@@ -629,16 +629,16 @@ public class ConnectGame:MainGameScript {
 
         for (int a = 0; a < arr.Count; a++)
         {
-            string[] hehe = arr[a].Split(',');
+            string[] cells = arr[a].Split(',');
 
             counter = 0;
             winningColor = "";
             winCandies = new List<GameObject>();
 
-            for (int j = 0; j < hehe.Length; j++)
+            for (int j = 0; j < cells.Length; j++)
             {
-                int indexCol = int.Parse(hehe[j].Split(' ')[0]);
-                int indexRow = int.Parse(hehe[j].Split(' ')[1]);
+                int indexCol = int.Parse(cells[j].Split(' ')[0]);
+                int indexRow = int.Parse(cells[j].Split(' ')[1]);
 
                 if (allCol[indexCol].Count - 1 < indexRow)
                 {

@@ -110,19 +110,18 @@ public class IndianCopy : MainGameScript
             // dressUp sets it again.
             canClickOnCheck = false;
 
-            // Despite the name, true means at least one slot differs.
-            var ok = false;
+            var anyMismatch = false;
             for (var i = 0; i < 4; i++)
             {
                 // A slot still hidden has no piece picked, so it differs.
                 if (!Aiurel[i].activeSelf || Indian[i].GetComponent<ObjectSequence>().CurrentChildIndex != Aiurel[i].GetComponent<ObjectSequence>().CurrentChildIndex)
                 {
-                    ok = true;
+                    anyMismatch = true;
                 }
             }
 
 
-            if (!ok)
+            if (!anyMismatch)
             {
                 Debug.Log("end game good");
                 // Blocks further dressing and menu toggles while the final effect plays.

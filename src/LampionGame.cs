@@ -154,10 +154,10 @@ public class LampionGame : MainGameScript
 
             // Maps lantern height to 0..1 over a 103-unit climb starting at y = -2.75: y = -2.75
             // gives 0, y = 100.25 gives 1.
-            float abc = (lampion.transform.position.y + 2.75f) * 100 / 103 / 100;
+            float progressFraction = (lampion.transform.position.y + 2.75f) * 100 / 103 / 100;
             // Moves the bar from its initial Y toward 0 as the fraction grows, e.g. initial -4 at
             // fraction 0.5 gives -2.
-            float myValue = progressBarInitialY+ (-1 * progressBarInitialY) * abc;
+            float myValue = progressBarInitialY+ (-1 * progressBarInitialY) * progressFraction;
             bar.localPosition = new Vector3(bar.localPosition.x, myValue, 0);
 
             // Lantern, main camera and letterbox camera rise by the same step so the lantern stays

@@ -25,7 +25,7 @@ public class MainGarbagLifter : MainGameScript
     /// Pieces needed per level; indexed by currentLevelIndex, so it must have an entry for each
     /// level played.
     /// </summary>
-    private int[] garbadges = new int[] { 2, 2, 3, 3 };
+    private int[] piecesPerLevel = new int[] { 2, 2, 3, 3 };
 	private int counter;
     private int rounds;
 	//for sfx
@@ -141,7 +141,7 @@ public class MainGarbagLifter : MainGameScript
             this.countTheBaloons -= baloonsDestroyed;
             // Level finished: leftover balloons are cleared; after four finished levels the game
             // ends with success.
-            if (this.garbadges[this.currentLevelIndex] == this.counter)
+            if (this.piecesPerLevel[this.currentLevelIndex] == this.counter)
             {
                 for (int i = 0; i < this.curBaloons.Count; i++)
                 {

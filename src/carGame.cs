@@ -135,9 +135,9 @@ public class CarGame : MainGameScript
         {
             // Fraction of the scroll done: y = -73.5 gives 0.5, so the bar moves from its start
             // toward 0 in proportion.
-            float result = toMove.transform.position.y * 100 / (-147) / 100;
-            float resultB = progressBarInitialY + (-1) * progressBarInitialY * result;
-            bar.localPosition = new Vector3(bar.localPosition.x, resultB, 0);
+            float scrollFraction = toMove.transform.position.y * 100 / (-147) / 100;
+            float barY = progressBarInitialY + (-1) * progressBarInitialY * scrollFraction;
+            bar.localPosition = new Vector3(bar.localPosition.x, barY, 0);
             if (Input.GetKeyDown(KeyCode.LeftArrow) && posNr > 0 && canClick || goingLeft && posNr > 0 && canClick)
             {
                 sManager.Play(wheelFXClip);

@@ -91,189 +91,189 @@ public class findThePicture : MainGameScript
         ArrayUtils.randomize<GameObject>(ref pictures);
         ArrayUtils.randomizeSameOrder<GameObject>(ref buttons);
         ArrayUtils.randomizeSameOrder<GameObject>(ref hightlight);
-        Randomizer neRand = new Randomizer(0, 1, false);
+        Randomizer belowOrAboveRand = new Randomizer(0, 1, false);
         grNr = grRand.getRandom();
-        Randomizer feRand, sxRand;
+        Randomizer correctRand, distractorRand;
         Debug.Log(grNr);
         // Each group owns a contiguous block of picture frames, for example group 2 owns 8 and 9.
-        // feRand draws the correct picture from that block and sxRand draws distractors from
-        // outside it, either below or above the block.
+        // correctRand draws the correct picture from that block and distractorRand draws
+        // distractors from outside it, either below or above the block.
         if (grNr == 0)
         {
-            feRand = new Randomizer(0, 1, false);
-            sxRand = new Randomizer(2, 38, false);
+            correctRand = new Randomizer(0, 1, false);
+            distractorRand = new Randomizer(2, 38, false);
         }
         else if (grNr == 1)
         {
-            feRand = new Randomizer(2, 7, false);
-            // neRand decides whether both distractors come from frames below the group's block or
-            // both from frames above it.
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(2, 7, false);
+            // belowOrAboveRand decides whether both distractors come from frames below the group's
+            // block or both from frames above it.
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 1, false);
+                distractorRand = new Randomizer(0, 1, false);
             }
             else
             {
-                sxRand = new Randomizer(8, 38, false);
+                distractorRand = new Randomizer(8, 38, false);
             }
         }
         else if (grNr == 2)
         {
-            feRand = new Randomizer(8, 9, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(8, 9, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 7, false);
+                distractorRand = new Randomizer(0, 7, false);
             }
             else
             {
-                sxRand = new Randomizer(10, 38, false);
+                distractorRand = new Randomizer(10, 38, false);
             }
         }
         else if (grNr == 3)
         {
-            feRand = new Randomizer(10, 13, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(10, 13, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 9, false);
+                distractorRand = new Randomizer(0, 9, false);
             }
             else
             {
-                sxRand = new Randomizer(14, 38, false);
+                distractorRand = new Randomizer(14, 38, false);
             }
         }
         else if (grNr == 4)
         {
-            feRand = new Randomizer(14, 16, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(14, 16, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 13, false);
+                distractorRand = new Randomizer(0, 13, false);
             }
             else
             {
-                sxRand = new Randomizer(17, 38, false);
+                distractorRand = new Randomizer(17, 38, false);
             }
         }
         else if (grNr == 5)
         {
-            feRand = new Randomizer(17, 19, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(17, 19, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 16, false);
+                distractorRand = new Randomizer(0, 16, false);
             }
             else
             {
-                sxRand = new Randomizer(20, 38, false);
+                distractorRand = new Randomizer(20, 38, false);
             }
         }
         else if (grNr == 6)
         {
-            feRand = new Randomizer(20, 21, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(20, 21, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 19, false);
+                distractorRand = new Randomizer(0, 19, false);
             }
             else
             {
-                sxRand = new Randomizer(22, 38, false);
+                distractorRand = new Randomizer(22, 38, false);
             }
         }
         else if (grNr == 7)
         {
-            feRand = new Randomizer(22, 23, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(22, 23, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 21, false);
+                distractorRand = new Randomizer(0, 21, false);
             }
             else
             {
-                sxRand = new Randomizer(24, 38, false);
+                distractorRand = new Randomizer(24, 38, false);
             }
         }
         else if (grNr == 8)
         {
-            feRand = new Randomizer(24, 26, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(24, 26, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 23, false);
+                distractorRand = new Randomizer(0, 23, false);
             }
             else
             {
-                sxRand = new Randomizer(27, 38, false);
+                distractorRand = new Randomizer(27, 38, false);
             }
         }
         else if (grNr == 9)
         {
-            feRand = new Randomizer(27, 28, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(27, 28, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 26, false);
+                distractorRand = new Randomizer(0, 26, false);
             }
             else
             {
-                sxRand = new Randomizer(29, 38, false);
+                distractorRand = new Randomizer(29, 38, false);
             }
         }
         else if (grNr == 10)
         {
-            feRand = new Randomizer(29, 30, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(29, 30, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 28, false);
+                distractorRand = new Randomizer(0, 28, false);
             }
             else
             {
-                sxRand = new Randomizer(31, 38, false);
+                distractorRand = new Randomizer(31, 38, false);
             }
         }
         else if (grNr == 11)
         {
-            feRand = new Randomizer(31, 32, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(31, 32, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 30, false);
+                distractorRand = new Randomizer(0, 30, false);
             }
             else
             {
-                sxRand = new Randomizer(33, 38, false);
+                distractorRand = new Randomizer(33, 38, false);
             }
         }
         else if (grNr == 12)
         {
-            feRand = new Randomizer(33, 34, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(33, 34, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 32, false);
+                distractorRand = new Randomizer(0, 32, false);
             }
             else
             {
-                sxRand = new Randomizer(35, 38, false);
+                distractorRand = new Randomizer(35, 38, false);
             }
         }
         else if (grNr == 13)
         {
-            feRand = new Randomizer(35, 36, false);
-            if (neRand.getRandom() == 0)
+            correctRand = new Randomizer(35, 36, false);
+            if (belowOrAboveRand.getRandom() == 0)
             {
-                sxRand = new Randomizer(0, 34, false);
+                distractorRand = new Randomizer(0, 34, false);
             }
             else
             {
-                sxRand = new Randomizer(37, 38, false);
+                distractorRand = new Randomizer(37, 38, false);
             }
         }
         else
         {
-            feRand = new Randomizer(37, 38, false);
-            sxRand = new Randomizer(0, 36, false);
+            correctRand = new Randomizer(37, 38, false);
+            distractorRand = new Randomizer(0, 36, false);
         }
-        corFr = feRand.getRandom();
+        corFr = correctRand.getRandom();
         // The correct frame always goes into slot 0; the earlier shuffle hides its on-screen
         // position.
         pictures[0].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)corFr;
         // The two distractors are drawn independently, so they may show the same frame.
         for (int i = 1; i < 3; ++i)
         {
-            int x = sxRand.getRandom();
+            int x = distractorRand.getRandom();
             pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)x;
         }
         for (int i = 0; i < 3; ++i)
