@@ -23,8 +23,7 @@ public class BadPaws : MonoBehaviour
         foreach(ObjectSequence obj in allBadPaws)
         {
             obj.CurrentChildIndex = (uint)badPawRandom.getRandom();
-            // Rotation is cut to a whole degree.
-            obj.gameObject.transform.eulerAngles = new Vector3(0, 0, (int)rotationRandom.getRandom());
+            obj.gameObject.transform.eulerAngles = new Vector3(0, 0, rotationRandom.getRandom());
 
         }
     }

@@ -67,7 +67,6 @@ public class CastleElement : MonoBehaviour
 
         if (!this.overrideTypeSwitch)
         {
-            ElementType t = type;
             // Two-slot shapes: the left or right neighbour is also marked filled and one half
             // shows no sprite, so the shape is drawn once.
             if (type == ElementType.DOME || type == ElementType.FLAT_TRIANGLE)
@@ -143,7 +142,7 @@ public class CastleElement : MonoBehaviour
             // A slot blanked as the hidden half of a two-slot shape stays blank.
             if (this.sRenderer.sprite != null)
             {
-                this.sRenderer.sprite = sprites[(int)t];
+                this.sRenderer.sprite = sprites[(int)type];
             }
         }
         else

@@ -50,9 +50,7 @@ public class CastleLevel : MonoBehaviour {
                     neededElementCount[i] = neededElementCount[i] + 1;
                 }
             }
-            GameObject go = ce.gameObject;
-            MouseEventSystem s = go.AddComponent<MouseEventSystem>();
-            s.MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(elementClick);
+            ce.gameObject.AddComponent<MouseEventSystem>().MouseEvent += new GenericMouseEvent<GameObject>.MouseDelegate(elementClick);
         }
 
         //so we dont put double the needed items on scene - divide by 2 and triple the items need to be divided by 3
@@ -76,11 +74,9 @@ public class CastleLevel : MonoBehaviour {
         //this allows mouse events to be detected
         MouseEventProccessor.Instance.captureMouseMouveEvents = true;
 
-        ObjectSequence os;
         // A press on any selector form starts a drag, handled in formMouseEvent.
         for (int j = 0; j < selector.forme.Length; j++) {
-            os = selector.forme[j];
-            os.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += 
+            selector.forme[j].gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += 
                 new GenericMouseEvent<GameObject>.MouseDelegate(formMouseEvent);
         }
     }

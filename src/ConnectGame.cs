@@ -373,11 +373,10 @@ public class ConnectGame:MainGameScript {
             }
             else
             {
-                float gota = lastPosX;
                 // Left uses curColIndex - 1 and right uses curColIndex + 1, so this x threshold
                 // must keep both inside 0 to 5. The list index and the tween x are worked out
                 // separately and must name the same column.
-                if (gota > 2.75f)
+                if (lastPosX > 2.75f)
                 {
                     //nyamping kiri
                     allCol[curColIndex - 1].Add(currentComputerCandy);
@@ -386,7 +385,7 @@ public class ConnectGame:MainGameScript {
                         clickedAlready.Add(selectZone[curColIndex - 1]);
                     }
 
-                    currentComputerCandy.transform.DOMove(new Vector3(gota - 1.8300004f, currentComputerCandy.transform.position.y, 0), .3f).SetEase(Ease.Linear).OnComplete(dropItComp);
+                    currentComputerCandy.transform.DOMove(new Vector3(lastPosX - 1.8300004f, currentComputerCandy.transform.position.y, 0), .3f).SetEase(Ease.Linear).OnComplete(dropItComp);
                 }
                 else
                 {
@@ -396,7 +395,7 @@ public class ConnectGame:MainGameScript {
                     {
                         clickedAlready.Add(selectZone[curColIndex + 1]);
                     }
-                    currentComputerCandy.transform.DOMove(new Vector3(gota + 1.8300004f, currentComputerCandy.transform.position.y, 0), .3f).SetEase(Ease.Linear).OnComplete(dropItComp);
+                    currentComputerCandy.transform.DOMove(new Vector3(lastPosX + 1.8300004f, currentComputerCandy.transform.position.y, 0), .3f).SetEase(Ease.Linear).OnComplete(dropItComp);
                 }
             }
         }
@@ -708,8 +707,7 @@ public class ConnectGame:MainGameScript {
             winCandies[a].GetComponent<_2dxFX_Negative>().enabled = true;
         }
 
-        GameObject hehe = Instantiate(effect);
-        hehe.transform.position = new Vector3(0, -1, 0);
+        Instantiate(effect).transform.position = new Vector3(0, -1, 0);
 
         sManager.Play(goodFXClip);
         Invoke("endGameGood", 1);

@@ -99,8 +99,7 @@ using EduUtils.Events;
             // frame.
             if (randomActual == 2) {//muh obstacle can be one of the 4 animations (1 of the jumps or 2 of the bending)
                 Randomizer rand = new Randomizer(0,3,false);
-                int randRand = rand.getRandom(false);
-                curObst.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)randRand;
+                curObst.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom(false);
                 curObst.transform.DOMove(new Vector3(
                     curObst.transform.position.x - 25f, curObst.transform.position.y
                     , 0),7f).SetEase(Ease.Linear).OnComplete(() => destroyObstacle(curObst));

@@ -106,8 +106,7 @@ public class EvantaiGame : MainGameScript
         if (type == MouseEventType.DOWN && canClickOnBif)
         {
             Debug.Log("END GAME GOOD");
-            GameObject fin=(GameObject)Instantiate(finalEffect);
-            fin.transform.position = whiteBg.transform.position;
+            Instantiate(finalEffect).transform.position = whiteBg.transform.position;
             canClick = false;
             canClickOnBif = false;
             sManager.Play(goodFXClip);

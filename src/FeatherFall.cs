@@ -94,8 +94,7 @@ public class FeatherFall : MainGameScript
 
             for (int i = 0; i < 3; i++)
             {
-                int randNr = randNumbers.getRandom();
-                numberFrames.Add(randNr);
+                numberFrames.Add(randNumbers.getRandom());
             }
         }
         else
@@ -104,8 +103,7 @@ public class FeatherFall : MainGameScript
 
             for (int i = 0; i < 3; i++)
             {
-                int randNr = randNumbers.getRandom();
-                numberFrames.Add(randNr);
+                numberFrames.Add(randNumbers.getRandom());
             }
         }
 
@@ -163,9 +161,7 @@ public class FeatherFall : MainGameScript
         // Picks one of the four spawn-pool frames, so some feathers belong to no target and cost a
         // life when caught.
         Randomizer rand = new Randomizer(0, 3);
-        int nr = rand.getRandom();
-
-        feather.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)featherPrefabFrames[nr];
+        feather.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)featherPrefabFrames[rand.getRandom()];
 
         feather.transform.DOMove(new Vector3(feather.transform.position.x, -5.8f, 0f), 4).SetEase(Ease.Linear)
             .OnComplete(() => {

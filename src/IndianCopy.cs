@@ -215,8 +215,7 @@ public class IndianCopy : MainGameScript
             // The range is taken as 0 to 4 to cover the five pieces per slot; each slot gets its
             // own Randomizer.
             var rand = new Randomizer(0, 4, false);
-            var temp = rand.getRandom(false);
-            Indian[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)temp;
+            Indian[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom(false);
         }
     }
 

@@ -117,15 +117,13 @@ public class IndianTent : MainGameScript
         allSmallParts.Add(smallPartLvl3);
         allSmallParts.Add(smallPartLvl4);
 
-        var random = 0;
         for (var j = 0; j < allBigParts[lvlNr].Length; j++)
         {
             allBigParts[lvlNr][j].AddComponent<MouseEventSystem>().MouseEvent += bigSelector;
             allSmallParts[lvlNr][j].AddComponent<MouseEventSystem>().MouseEvent += smallSelector;
             // Shapes are drawn independently, so several pieces can share a shape and some shapes
             // may be missing.
-            random = smallPieceFrRand.getRandom(false);
-            allSmallParts[lvlNr][j].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)random;
+            allSmallParts[lvlNr][j].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)smallPieceFrRand.getRandom(false);
         }
 
         for (var j = 0; j < allBigParts[lvlNr].Length; j++)

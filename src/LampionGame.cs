@@ -117,7 +117,7 @@ public class LampionGame : MainGameScript
         // nothing.
         if (lampion.GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChildIndex < 4)
         {
-            GameObject poof=(GameObject)Instantiate(poofEffect);
+            GameObject poof=Instantiate(poofEffect);
             poof.transform.position =new Vector3(lampion.transform.position.x, lampion.transform.position.y+.7f, 0);
 
             lampion.GetComponent<EduUtils.Visual.ObjectSequence>().CurrentChildIndex += 1;

@@ -23,8 +23,7 @@ public class LiftableGarbage : MonoBehaviour
     {
         this.mainScript = GameObject.Find("SCRIPT").GetComponent<MainGarbagLifter>();
         // Frame chosen from the shared main randomizer, so pieces vary across the level.
-        int r = this.mainScript.garbFrRand.getRandom();
-        this.gameObject.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r;
+        this.gameObject.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)this.mainScript.garbFrRand.getRandom();
         this.gameObject.GetOrAddComponent<MouseEventSystem>().MouseEvent += doMouseEvent;
         this.body = this.gameObject.GetComponent<Rigidbody2D>();
     }

@@ -266,7 +266,7 @@ public class MahjongLogic : MainGameScript
             chosenPair.piece1.gameObject.SetActive(false);
             chosenPair.piece2.gameObject.SetActive(false);
 
-            var smiley1 = Instantiate(smileyObjectPrefab, chosenPair.piece1.transform.position, new Quaternion());
+            Instantiate(smileyObjectPrefab, chosenPair.piece1.transform.position, new Quaternion());
 
 
             var smiley2 = Instantiate(smileyObjectPrefab, chosenPair.piece2.transform.position, new Quaternion());

@@ -314,7 +314,6 @@ public class PalmTrees : MainGameScript
                 if (target.name.Contains("roz") && colNr == 0)
                 {
                     i = Array.IndexOf<GameObject>(col0, target);
-                    GameObject aux = treeCol0[i];
 
                     // Clicking an empty cell plants a tree there; clicking a planted cell removes
                     // it.
@@ -331,7 +330,7 @@ public class PalmTrees : MainGameScript
                             numbers[0].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)placedTreesCol0;
                             placedTreesCol0++;
                             placedTrees0.Add(target);
-                            grow(i, aux);
+                            grow(i, treeCol0[i]);
                         }
                     }
                     else
@@ -355,7 +354,6 @@ public class PalmTrees : MainGameScript
                 else if (target.name.Contains("verde") && colNr == 1)
                 {
                     i = Array.IndexOf<GameObject>(col1, target);
-                    GameObject aux = treeCol1[i];
 
                     if (!placedTrees1.Contains(target))
                     {
@@ -368,7 +366,7 @@ public class PalmTrees : MainGameScript
                             numbers[1].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)placedTreesCol1;
                             placedTreesCol1++;
                             placedTrees1.Add(target);
-                            grow(i, aux);
+                            grow(i, treeCol1[i]);
                         }
                     }
                     else
@@ -388,7 +386,6 @@ public class PalmTrees : MainGameScript
                 else if (target.name.Contains("orange") && colNr == 2)
                 {
                     i = Array.IndexOf<GameObject>(col2, target);
-                    GameObject aux = treeCol2[i];
 
                     if (!placedTrees2.Contains(target))
                     {
@@ -401,7 +398,7 @@ public class PalmTrees : MainGameScript
                             numbers[2].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)placedTreesCol2;
                             placedTreesCol2++;
                             placedTrees2.Add(target);
-                            grow(i, aux);
+                            grow(i, treeCol2[i]);
                         }
                     }
                     else
@@ -421,7 +418,6 @@ public class PalmTrees : MainGameScript
                 else if (target.name.Contains("blue") && colNr == 3)
                 {
                     i = Array.IndexOf<GameObject>(col3, target);
-                    GameObject aux = treeCol3[i];
 
                     if (!placedTrees3.Contains(target))
                     {
@@ -434,7 +430,7 @@ public class PalmTrees : MainGameScript
                             numbers[3].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)placedTreesCol3;
                             placedTreesCol3++;
                             placedTrees3.Add(target);
-                            grow(i, aux);
+                            grow(i, treeCol3[i]);
                         }
                     }
                     else
@@ -454,7 +450,6 @@ public class PalmTrees : MainGameScript
                 else if (target.name.Contains("red") && colNr == 4)
                 {
                     i = Array.IndexOf<GameObject>(col4, target);
-                    GameObject aux = treeCol4[i];
 
                     if (!placedTrees4.Contains(target))
                     {
@@ -467,7 +462,7 @@ public class PalmTrees : MainGameScript
                             numbers[4].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)placedTreesCol4;
                             placedTreesCol4++;
                             placedTrees4.Add(target);
-                            grow(i, aux);
+                            grow(i, treeCol4[i]);
                         }
                     }
                     else
@@ -535,8 +530,7 @@ public class PalmTrees : MainGameScript
         }
 
         // A dust effect spawns at the tree's position on every planting.
-        var aux = Instantiate(dustEffect);
-        aux.transform.position = curTree.transform.position;
+        Instantiate(dustEffect).transform.position = curTree.transform.position;
     }
 
     // Update is called once per frame

@@ -170,8 +170,7 @@ public class ParrotLotto : MainGameScript
         if (correctFrames[counter] < 4)
         {
             Randomizer r = new Randomizer(0, 3, false);
-            int r1 = 0;
-            r1 = r.getRandom();
+            int r1 = r.getRandom();
             // Draws again until the decoy differs from the target. This ends because the range
             // holds three other values.
             while(r1 == correctFrames[counter])
@@ -201,31 +200,25 @@ public class ParrotLotto : MainGameScript
         if (correctFrames[counter] < 8 && correctFrames[counter] > 3)
         {
             Randomizer r = new Randomizer(4, 7, false);
-            int r1 = 0;
-            r1 = r.getRandom();
+            int r1 = r.getRandom();
             while (r1 == correctFrames[counter])
             {
                 r1 = r.getRandom();
             }
             halfCardDown[1].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
             halfCardDown[2].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)(correctFrames[counter] + 4);
-            int r4 = 0;
-            int r5 = 0;
             for (int i = 3; i < 5; i++)
             {
                 Randomizer r2 = new Randomizer(0, 1, false);
                 if (r2.getRandom() == 0)
                 {
                     Randomizer r3 = new Randomizer(0, 3, false);
-                    r4 = 0;
-                    r4 = r3.getRandom();
-                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r4;
+                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r3.getRandom();
                 }
                 else
                 {
                     Randomizer r3 = new Randomizer(8, 19, false);
-                    r5 = 0;
-                    r5 = r3.getRandom();
+                    int r5 = r3.getRandom();
                     if (r5 != (correctFrames[counter] + 4))
                     {
                         halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r5;
@@ -242,31 +235,25 @@ public class ParrotLotto : MainGameScript
         if (correctFrames[counter] < 12 && correctFrames[counter] > 7)
         {
             Randomizer r = new Randomizer(8, 11, false);
-            int r1 = 0;
-            r1 = r.getRandom();
+            int r1 = r.getRandom();
             while (r1 == correctFrames[counter])
             {
                 r1 = r.getRandom();
             }
             halfCardDown[1].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
             halfCardDown[2].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)(correctFrames[counter] + 4);
-            int r4 = 0;
-            int r5 = 0;
             for (int i = 3; i < 5; i++)
             {
                 Randomizer r2 = new Randomizer(0, 1, false);
                 if (r2.getRandom() == 0)
                 {
                     Randomizer r3 = new Randomizer(0, 7, false);
-                    r4 = 0;
-                    r4 = r3.getRandom();
-                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r4;
+                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r3.getRandom();
                 }
                 else
                 {
                     Randomizer r3 = new Randomizer(12, 19, false);
-                    r5 = 0;
-                    r5 = r3.getRandom();
+                    int r5 = r3.getRandom();
                     if (r5 != (correctFrames[counter] + 4))
                     {
                         halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r5;
@@ -283,31 +270,25 @@ public class ParrotLotto : MainGameScript
         if (correctFrames[counter] < 16 && correctFrames[counter] > 11)
         {
             Randomizer r = new Randomizer(12, 15, false);
-            int r1 = 0;
-            r1 = r.getRandom();
+            int r1 = r.getRandom();
             while (r1 == correctFrames[counter])
             {
                 r1 = r.getRandom();
             }
             halfCardDown[1].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
             halfCardDown[2].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)(correctFrames[counter] + 4);
-            int r4 = 0;
-            int r5 = 0;
             for (int i = 3; i < 5; i++)
             {
                 Randomizer r2 = new Randomizer(0, 1, false);
                 if (r2.getRandom() == 0)
                 {
                     Randomizer r3 = new Randomizer(0, 11, false);
-                    r4 = 0;
-                    r4 = r3.getRandom();
-                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r4;
+                    halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r3.getRandom();
                 }
                 else
                 {
                     Randomizer r3 = new Randomizer(16, 19, false);
-                    r5 = 0;
-                    r5 = r3.getRandom();
+                    int r5 = r3.getRandom();
                     if (r5 != (correctFrames[counter] + 4))
                     {
                         halfCardDown[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r5;
@@ -324,8 +305,7 @@ public class ParrotLotto : MainGameScript
         // Last group (16-19): the twin is in the group before (-4), so the other decoys come from
         // 0 to 15.
         Randomizer rr = new Randomizer(16, 19, false);
-        int rr1 = 0;
-        rr1 = rr.getRandom();
+        int rr1 = rr.getRandom();
         while (rr1 == correctFrames[counter])
         {
             rr1 = rr.getRandom();
@@ -455,8 +435,7 @@ public class ParrotLotto : MainGameScript
                     // Turns the outline off by hand, since CancelInvoke may leave it switched on.
                     halfCardUp[counter].GetComponent<ObjectSequence>().CurrentChild.GetComponent<_2dxFX_Outline>().enabled = false;
                     target.SetActive(false);
-                    var v  = Instantiate(effect);
-                    v.transform.position = effectPos[counter];
+                    Instantiate(effect).transform.position = effectPos[counter];
                     Invoke("showUp", 0.5f);
                 }
                 else
@@ -490,8 +469,7 @@ public class ParrotLotto : MainGameScript
                     halfCardUp[counter].GetComponent<ObjectSequence>().CurrentChild.GetComponent<_2dxFX_Outline>().enabled = false;
                     target.SetActive(false);
                     circlesDown[index].SetActive(false);
-                    var v1 = Instantiate(effect);
-                    v1.transform.position = effectPos[counter];
+                    Instantiate(effect).transform.position = effectPos[counter];
                     Invoke("showUp", 0.5f);
                 }
                 else

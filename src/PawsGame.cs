@@ -135,13 +135,11 @@ public class PawsGame : MainGameScript
 
     void nextEff()
     {
-        var aux = Instantiate(vortexEffect);
-        aux.transform.position = new Vector3(myCamera.gameObject.transform.position.x + 5, myCamera.gameObject.transform.position.y - 3, 0);
+        Instantiate(vortexEffect).transform.position = new Vector3(myCamera.gameObject.transform.position.x + 5, myCamera.gameObject.transform.position.y - 3, 0);
     }
     void nextEff1()
     {
-        var aux = Instantiate(vortexEffect);
-        aux.transform.position = new Vector3(myCamera.gameObject.transform.position.x - 5, myCamera.gameObject.transform.position.y + 3, 0);
+        Instantiate(vortexEffect).transform.position = new Vector3(myCamera.gameObject.transform.position.x - 5, myCamera.gameObject.transform.position.y + 3, 0);
     }
 
     void theEnd()

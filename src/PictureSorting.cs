@@ -92,8 +92,7 @@ public class PictureSorting : MainGameScript
         {
             pictures[i].transform.position = initPos[i];
             pictures[i].transform.DOScale(new Vector3(1, 1, 0), 0.2f).SetDelay(0.2f * i).SetEase(Ease.Linear);
-            int rand = r.getRandom();
-            albumCovers[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand;
+            albumCovers[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r.getRandom();
             albumCovers[i].transform.DOMove(initPosAlbum[i], 0.3f).SetEase(Ease.Linear);
             albumImages[i].transform.DOMove(initPosImage[i], 0.3f).SetEase(Ease.Linear);
         }
@@ -105,8 +104,7 @@ public class PictureSorting : MainGameScript
             Randomizer rand = new Randomizer(0, 3);
             for (int i = 0; i < 4; i++)
             {
-                int r1 = rand.getRandom();
-                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
+                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom();
                 pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)softNr;
             }
         }
@@ -115,8 +113,7 @@ public class PictureSorting : MainGameScript
             Randomizer rand = new Randomizer(4, 7);
             for (int i = 0; i < 4; i++)
             {
-                int r1 = rand.getRandom();
-                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
+                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom();
                 pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)softNr;
             }
         }
@@ -125,8 +122,7 @@ public class PictureSorting : MainGameScript
             Randomizer rand = new Randomizer(8, 11);
             for (int i = 0; i < 4; i++)
             {
-                int r1 = rand.getRandom();
-                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
+                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom();
                 pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)softNr;
             }
         }
@@ -135,8 +131,7 @@ public class PictureSorting : MainGameScript
             Randomizer rand = new Randomizer(12, 15);
             for (int i = 0; i < 4; i++)
             {
-                int r1 = rand.getRandom();
-                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)r1;
+                albumImages[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom();
                 pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)softNr;
             }
         }
@@ -145,8 +140,7 @@ public class PictureSorting : MainGameScript
         for (int i = 0; i < 4; i++)
         {
             Randomizer rand = new Randomizer(0, 1);
-            int randIndex = rand.getRandom();
-            if (randIndex == 0)
+            if (rand.getRandom() == 0)
             {
                 pictures[i].GetComponent<ObjectSequence>().CurrentChild.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)frames0[i];
             }
@@ -192,8 +186,7 @@ public class PictureSorting : MainGameScript
 
                 Debug.Log("ok");
                 sManager.Play(goodFXClip);
-                GameObject stars2 = Instantiate(stars);
-                stars2.transform.position = new Vector3(albumImages[album].transform.position.x, albumImages[album].transform.position.y - 1, 0);
+                Instantiate(stars).transform.position = new Vector3(albumImages[album].transform.position.x, albumImages[album].transform.position.y - 1, 0);
                 // Blocks input until pictureSelector or the next round reopens it, so a double tap
                 // cannot advance twice.
                 canClick = false;

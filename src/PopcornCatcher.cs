@@ -66,10 +66,9 @@ public class PopcornCatcher : MainGameScript
         if (s == 0 || s == 1)
         {
             curCorn = Instantiate(goodCorn);
-            int x = cornFrRand.getRandom();
             // Picks which popcorn frame is shown; hitSomething copies this index onto the
             // caught-popcorn slot.
-            curCorn.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)x;
+            curCorn.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)cornFrRand.getRandom();
         }
         else
         {

@@ -168,9 +168,7 @@ public class TeaGame : MainGameScript
         // and can frames are not guaranteed to match after the first round.
         Randomizer rand = new Randomizer(0, 7);
 
-        int nr = rand.getRandom();
-
-        targetTea.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)nr;
+        targetTea.GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rand.getRandom();
 
         // Reset every open flag, because the pending closeCap was cancelled and would otherwise
         // leave this slot open.

@@ -47,8 +47,7 @@ public class CarGame : MainGameScript
             // Obstacle frames 3 to 7; those whose shown child's name contains "car" also drive
             // down 60 units over 35 seconds.
             Randomizer rnd = new Randomizer(3, 7, false);
-            int s = rnd.getRandom();
-            obstacles[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)s;
+            obstacles[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)rnd.getRandom();
             if(obstacles[i].GetComponent<ObjectSequence>().CurrentChild.name.Contains("car"))
             obstacles[i].transform.DOMove(new Vector3(obstacles[i].transform.position.x, obstacles[i].transform.position.y - 60, 0), 35).SetEase(Ease.Linear);
         }

@@ -273,8 +273,7 @@ public class findThePicture : MainGameScript
         // The two distractors are drawn independently, so they may show the same frame.
         for (int i = 1; i < 3; ++i)
         {
-            int x = distractorRand.getRandom();
-            pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)x;
+            pictures[i].GetComponent<ObjectSequence>().CurrentChildIndex = (uint)distractorRand.getRandom();
         }
         for (int i = 0; i < 3; ++i)
         {
@@ -287,7 +286,7 @@ public class findThePicture : MainGameScript
     private void playSound()
     {
         // Picking is enabled only once the syllable clip has finished playing.
-        Invoke("click", (float)sManager.Play(allSilaba[grNr]).Sound.Length);
+        Invoke("click", sManager.Play(allSilaba[grNr]).Sound.Length);
     }
     private void click()
     {
@@ -315,8 +314,7 @@ public class findThePicture : MainGameScript
                 Debug.Log("ok");
                 canClick = false;
                 sManager.Play(goodFXClip);
-                GameObject curEffect = Instantiate(effect);
-                curEffect.transform.position = new Vector3(buttons[index].transform.position.x, buttons[index].transform.position.y-0.5f, 0);
+                Instantiate(effect).transform.position = new Vector3(buttons[index].transform.position.x, buttons[index].transform.position.y-0.5f, 0);
                 nano.GetComponent<ObjectSequence>().CurrentChildIndex = 1;
                 Invoke("reloadGame", 1.5f);
             }
