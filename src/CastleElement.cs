@@ -147,7 +147,7 @@ public class CastleElement : MonoBehaviour
         }
         else
         {
-            this.sRenderer.sprite = sprites[1];
+            this.sRenderer.sprite = sprites[(int)ElementType.RECT];
         }
         
     }

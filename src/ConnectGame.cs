@@ -151,7 +151,7 @@ public class ConnectGame:MainGameScript {
         // Columns and rows are checked index by index, with diagonals last, and the first line
         // found decides the outcome. The return skips the computer's turn and canClick stays
         // false, so input stays locked after a win.
-        for (int a = 0; a < 6; a++)
+        for (int a = 0; a < allCol.Length; a++)
         {
             if(checkCol(allCol[a]) != "")
             {
@@ -410,7 +410,7 @@ public class ConnectGame:MainGameScript {
 
         currentPlayerCandy.GetComponent<_2dxFX_Negative>().enabled = false;
 
-        for (int a = 0; a < 6; a++)
+        for (int a = 0; a < allCol.Length; a++)
         {
             if (checkCol(allCol[a]) != "")
             {

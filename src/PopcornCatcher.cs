@@ -18,8 +18,7 @@ public class PopcornCatcher : MainGameScript
     public GameObject endEffect;
     private bool canClick = true;
     /// <summary>
-    /// One spawn point per end-of-game effect; the win loop creates exactly five, so this array
-    /// must keep at least five entries.
+    /// One spawn point per end-of-game effect; the win loop creates one at each.
     /// </summary>
     private Vector3[] effectPos = new Vector3[] { new Vector3(-4.56f, 2.67f, 0), new Vector3(1.18f, 2.01f, 0), new Vector3(6.25f, 2.67f, 0), new Vector3(-1.99f, 0.52f, 0), new Vector3(4.22f, 0.52f, 0) };
     private bool goingLeft, goingRight, isDead;
@@ -108,7 +107,7 @@ public class PopcornCatcher : MainGameScript
                 // disabled so they cannot hit.
                 CancelInvoke();
                 aiurel.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                for(int i = 0; i < 5; ++i)
+                for(int i = 0; i < effectPos.Length; ++i)
                 {
                     GameObject curEffect = Instantiate(endEffect);
                     curEffect.transform.position = effectPos[i];
