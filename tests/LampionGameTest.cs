@@ -23,7 +23,6 @@ public class LampionGameTest : GameTest
         game.lifeHUD = Lifes(3);
     }
 
-
     void FlyTo(float y) { Assert.True(EngineHost.RunUntil(() => lamp.transform.position.y > y, 60)); }
 
     void Steer(KeyCode key, float x)

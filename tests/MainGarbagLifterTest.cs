@@ -106,7 +106,7 @@ public class MainGarbagLifterTest : GameTest
     {
         GameObject first = game.currentLevel;
         Lift(Pieces()[0]);
-        EngineHost.Click(Pieces()[0].transform.position + Vector3.one);
+        Tie(Pieces()[0], Vector3.one);
         GameObject tied = game.curBaloons.Last();
         Click(game.resetBtn);
         Assert.True(first == null && tied == null);

@@ -8,7 +8,7 @@ namespace DG.Tweening
     public static class ShortcutExtensions
     {
         /// <summary>Moves the world position to endValue.</summary>
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default(Vector3);
             return Create(target, duration,
@@ -17,7 +17,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Moves the local position to endValue.</summary>
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default(Vector3);
             return Create(target, duration,
@@ -26,7 +26,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Scales localScale to endValue.</summary>
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        public static Tween DOScale(this Transform target, Vector3 endValue, float duration)
         {
             Vector3 start = default(Vector3);
             return Create(target, duration,
@@ -35,7 +35,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Turns the z angle to endValue.z; see RotateMode for the path taken.</summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tween DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             float start = 0f, end = 0f, final = 0f;
             return Create(target, duration,
@@ -61,7 +61,7 @@ namespace DG.Tweening
         /// Shakes the z angle around its start: vibrato swings to punch.z and back, shrinking to nothing
         /// by the end; elasticity (0..1) scales the swings to the other side. Ends at the start angle.
         /// </summary>
-        public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
+        public static Tween DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
             float start = 0f;
             int swings = Math.Max(1, vibrato);
@@ -86,9 +86,9 @@ namespace DG.Tweening
             DOTween.Kill(target);
         }
 
-        private static Tweener Create(Transform target, float duration, Action startup, Action<float> apply)
+        private static Tween Create(Transform target, float duration, Action startup, Action<float> apply)
         {
-            Tweener tween = new Tweener(target, duration, startup, apply);
+            Tween tween = new Tween(target, duration, startup, apply);
             DOTween.Add(tween);
             return tween;
         }

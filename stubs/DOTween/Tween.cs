@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the Tween base class, Tweener and the TweenCallback delegate.
+// Stand-in for DOTween (DG.Tweening): the Tween class and the TweenCallback delegate.
 // A tween is advanced by DOTween.ManualUpdate once per engine frame.
 using System;
 using UnityEngine;
@@ -8,7 +8,7 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>A running animation of one value of one target; the shortcut that made it reads and writes the value.</summary>
-    public abstract class Tween
+    public class Tween
     {
         // Slack for float frame times summing to just under a duration or delay.
         private const double Epsilon = 1e-5;
@@ -91,14 +91,6 @@ namespace DG.Tweening
                 case Ease.Linear: return t;
                 default: return t * (2f - t);  // OutQuad, also for Unset
             }
-        }
-    }
-
-    public class Tweener : Tween
-    {
-        internal Tweener(Component target, float duration, Action startup, Action<float> apply)
-            : base(target, duration, startup, apply)
-        {
         }
     }
 }

@@ -50,8 +50,9 @@ namespace UnityEngine
         /// </summary>
         internal static void StepAll(float dt)
         {
-            foreach (Rigidbody2D k in Object.FindObjectsOfType<Rigidbody2D>().Where(b => b.isKinematic)) k.position += k.velocity * dt;
-            var groups = Object.FindObjectsOfType<Rigidbody2D>().Where(b => !b.isKinematic).ToDictionary(b => b, b => new List<Rigidbody2D> { b });
+            Rigidbody2D[] bodies = Object.FindObjectsOfType<Rigidbody2D>();
+            foreach (Rigidbody2D k in bodies.Where(b => b.isKinematic)) k.position += k.velocity * dt;
+            var groups = bodies.Where(b => !b.isKinematic).ToDictionary(b => b, b => new List<Rigidbody2D> { b });
             foreach (HingeJoint2D joint in Object.FindObjectsOfType<HingeJoint2D>())
             {
                 Rigidbody2D a = joint.GetComponent<Rigidbody2D>(), b = joint.connectedBody;
